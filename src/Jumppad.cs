@@ -1,0 +1,48 @@
+using System;
+using System.Runtime.CompilerServices;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+[RequireComponent(typeof(BoxCollider))]
+[AddComponentMenu("Third Person Props/Jump pad")]
+public class Jumppad : MonoBehaviour
+{
+   public float jumpHeight;
+   
+   public Jumppad()
+   {
+      jumpHeight = 5F;
+   }
+   
+   /// <summary>
+   /// Only colliders carrying a ThirdPersonController are launched; any other object passing
+   /// through the trigger is ignored.
+   /// </summary>
+   public virtual void OnTriggerEnter(Collider col)
+   {
+      ThirdPersonController thirdPersonController = (ThirdPersonController) col.GetComponent(typeof(ThirdPersonController));
+      if (thirdPersonController != null)
+      {
+         // The sound is optional and plays only when an AudioSource is attached.
+         if (((bool) (audio)))audio.Play();
+         thirdPersonController.SuperJump(jumpHeight);
+      }
+   }
+   
+   /// <summary>
+   /// Adds a BoxCollider if none exists and marks the collider as a trigger, so OnTriggerEnter
+   /// fires.
+   /// </summary>
+   public virtual void Reset()
+   {
+      if (RuntimeServices.EqualityOperator(collider, null))
+      gameObject.AddComponent(typeof(BoxCollider));
+      RuntimeServices.SetProperty(collider, "isTrigger", true);
+   }
+   
+   public virtual void Main()
+   {
+   }
+}

@@ -1,0 +1,63 @@
+using System;
+using UnityEngine;
+
+[RequireComponent (typeof(Quest))]//this script creates a perameter on collider function that will check for the quest this object is attached to at quest-giver instead
+[RequireComponent (typeof(SphereCollider))]// of finding quest lists. (This should make the process more effichient)
+[AddComponentMenu("Quest Giver Props/QuestTrigger")]
+
+[Serializable]
+public class QuestColliderTrigger : MonoBehaviour
+{
+    public Transform player;
+    public GameObject questCamera;
+    public Transform questGiver;
+
+    public void Start()
+    {
+    	questCamera.active = false;
+    }
+
+    /// <summary>
+    /// Any collider entering, not only the player, removes control and opens the quest camera.
+    /// </summary>
+    public void OnTriggerEnter(Collider col)
+    {
+        (player.GetComponent(typeof(ThirdPersonController)) as ThirdPersonController).RemoveControl();
+    	questCamera.active = true;
+        displayObjectiveTest();
+    }
+    
+    public void MovePlayer()
+    {
+    }
+    
+    public void displayObjectiveTest()
+    {
+        var derp = GetComponent(typeof(Quest)) as Quest;
+        if(derp) {
+            Debug.Log(derp.getObjectiveText());
+        }
+    }   
+ 
+    public void OnTriggerStay(Collider col)
+    {
+        var derp  = GetComponent(typeof(Quest));
+        // Fire1 confirms. SendMessage goes to every script on this GameObject, and Unity logs an
+        // error if none has CheckActivateForTravel.
+        if(Input.GetButtonDown("Fire1")) {
+            derp.SendMessage("CheckActivateForTravel");
+            (player.GetComponent(typeof(ThirdPersonController)) as ThirdPersonController).AddControl();
+            questCamera.active = false;
+        }
+    }
+ 
+    public void OnTriggerExit(Collider col)
+    {
+    	questCamera.active = false;
+        this.enabled = false;
+    }
+    
+    public void  Main()
+    {
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+[RequireComponent(typeof(AudioSource))]
+public class introvideo : MonoBehaviour
+{
+    private string url = "intro.ogv";
+
+    private MovieTexture movieTexture;
+
+    private bool playing = false;
+
+    private bool done = false;
+
+    public float nativeVerticalResolution = 640f;
+
+    /// <summary>
+    /// Start only loads the stream; Update starts playback once the movie is ready.
+    /// </summary>
+    public System.Collections.IEnumerator Start()
+    {
+        WWW www = new WWW(this.url);
+        this.movieTexture = www.movie;
+        while (!this.movieTexture.isReadyToPlay)
+        {
+            yield return null;
+        }
+    }
+
+    public void Update()
+    {
+        // The end check runs before the start check, so a movie that has finished destroys the
+        // object instead of being restarted.
+        if (this.playing && !this.movieTexture.isPlaying)
+        {
+            this.playing = false;
+            UnityEngine.Object.Destroy(this.gameObject);
+        }
+        // Also fires after a pause or a stop, and would play the movie again as long as the object
+        // lives.
+        if (this.movieTexture.isReadyToPlay && !this.movieTexture.isPlaying)
+        {
+            this.movieTexture.Play();
+            this.audio.clip = this.movieTexture.audioClip;
+            this.audio.Play();
+            this.playing = true;
+        }
+    }
+
+    public void OnGUI()
+    {
+        float num1 = this.nativeVerticalResolution / (float)(UnityEngine.Screen.height) * (float)(UnityEngine.Screen.width);
+        if (this.playing)
+        {
+            // The movie fills the real screen, while the button below uses virtual coordinates
+            // without a GUI matrix, so it is only centred when the screen height is 640.
+            GUI.DrawTexture(new Rect((float)0, (float)0, (float)(UnityEngine.Screen.width), (float)(UnityEngine.Screen.height)), this.movieTexture);
+            if (GUI.Button(new Rect(num1 / 2 - 139, this.nativeVerticalResolution / 2 - 70, (float)278, (float)30), "Skip")) UnityEngine.Object.Destroy(this.gameObject);
+        }
+    }
+
+    public void Main()
+    {
+    }
+}
