@@ -108,3 +108,9 @@ public class BossDestructibleDamage : MonoBehaviour
 		}
 	}
 }
+
+public enum DieType
+{
+	Removal,
+	SwapTexture
+}

@@ -47,7 +47,7 @@ public class EnemyBullet : MonoBehaviour
 				// Knockback is built in the bullet's local space: y removed, z forced to 1 and x
 				// to ±1 by the player's side. A player on the left gets (-1, 0, 1), a forward-left
 				// push of length about 1.41.
-				var dir = transform.InverseTransformDirection (otherPlayer.position - transform.position);
+				var dir = transform.InverseTransformDirection (otherPlayer.transform.position - transform.position);
 				dir.y = 0; //ignore knock upward
 				dir.z = 1;
 				if (dir.x < 0)

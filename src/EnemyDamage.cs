@@ -16,7 +16,7 @@ public class EnemyDamage : MonoBehaviour
     public string questID = "";
     public AudioClip struckSound;
     public AudioClip freezeSound;
-    EnemyAI artificialIntelligence;
+    SmartEnemyAI artificialIntelligence;
     public EnemyRespawn respawn;
 
 
@@ -24,7 +24,7 @@ public class EnemyDamage : MonoBehaviour
 
     public void Main()
     {
-        artificialIntelligence = (EnemyAI)GetComponent(typeof(EnemyAI));
+        artificialIntelligence = (SmartEnemyAI)GetComponent(typeof(SmartEnemyAI));
     }
 
     public void ApplyDamage(int damage)

@@ -83,7 +83,7 @@ public class HoneyBlingNPC : MonoBehaviour {
                 npcController.PresentBowl();
 				yield return new WaitForSeconds(.5f);
 				
-				animControl.Bling();
+				animControl.StartCoroutine(animControl.Bling());
 				yield return new WaitForSeconds(.5f);
 				
 			    // The spawn point is local to the parent, 1.7 up and 0.8 forward, so it turns with

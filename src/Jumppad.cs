@@ -17,12 +17,12 @@ public class Jumppad : MonoBehaviour
    }
    
    /// <summary>
-   /// Only colliders carrying a ThirdPersonController are launched; any other object passing
-   /// through the trigger is ignored.
+   /// Only colliders carrying a PlayerController are launched; any other object passing through
+   /// the trigger is ignored.
    /// </summary>
    public virtual void OnTriggerEnter(Collider col)
    {
-      ThirdPersonController thirdPersonController = (ThirdPersonController) col.GetComponent(typeof(ThirdPersonController));
+      PlayerController thirdPersonController = (PlayerController) col.GetComponent(typeof(PlayerController));
       if (thirdPersonController != null)
       {
          // The sound is optional and plays only when an AudioSource is attached.

@@ -92,3 +92,10 @@ public class Pickup : MonoBehaviour
    {
    }
 }
+
+public enum PickupType
+{
+   Health,
+   Money,
+   EndLevelGem
+}

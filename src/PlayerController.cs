@@ -211,6 +211,32 @@ public class PlayerController : MonoBehaviour
         Mathf.Clamp (value, Convert.ToSingle(min), Convert.ToSingle(max));
     }
     
+    // Launches the player off the ground so that he rises height units, then gravity brings him
+    // down as after a jump.
+    public void SuperJump (float height)
+    {
+        this.moveDirection.y = Mathf.Sqrt(2 * height * this.gravity);
+        this.grounded = false;
+        this.isJumping = true;
+    }
+
+    // Knocks the player off the ground along direction; the move direction carries him through
+    // the air as it carries a jump.
+    public void Slam (Vector3 direction)
+    {
+        this.moveDirection = direction * this.speed;
+        this.moveDirection.y = this.jumpSpeed;
+        this.grounded = false;
+    }
+
+    // The current horizontal speed.
+    public float GetSpeed ()
+    {
+        Vector3 velocity = this.controller.velocity;
+        velocity.y = 0;
+        return velocity.magnitude;
+    }
+
     public bool IsControllable ()
     {
         return isControllable;

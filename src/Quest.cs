@@ -307,8 +307,35 @@ public class Quest : MonoBehaviour
     {
         return collectionType;    
     }
+
+    /// <summary>
+    /// Sent by QuestColliderTrigger when the player confirms at a travel point. Only a Travel quest
+    /// that is still Inactive starts; any other quest is left as it is.
+    /// </summary>
+    public void CheckActivateForTravel()
+    {
+        if (questType == QuestType.Travel && questStatus == QuestStatus.Inactive)
+            InitializeQuest();
+    }
     
     public void  Main()
     {
     }
+}
+
+public enum QuestStatus
+{
+    Inactive,
+    Active,
+    RequirementsNotMet,
+    RequirementsMet,
+    Complete
+}
+
+public enum QuestType
+{
+    Travel,
+    Collection,
+    Removal,
+    BossFight
 }

@@ -22,7 +22,7 @@ public class QuestColliderTrigger : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter(Collider col)
     {
-        (player.GetComponent(typeof(ThirdPersonController)) as ThirdPersonController).RemoveControl();
+        (player.GetComponent(typeof(PlayerController)) as PlayerController).RemoveControl();
     	questCamera.active = true;
         displayObjectiveTest();
     }
@@ -42,11 +42,11 @@ public class QuestColliderTrigger : MonoBehaviour
     public void OnTriggerStay(Collider col)
     {
         var derp  = GetComponent(typeof(Quest));
-        // Fire1 confirms. SendMessage goes to every script on this GameObject, and Unity logs an
-        // error if none has CheckActivateForTravel.
+        // Fire1 confirms. SendMessage goes to every script on this GameObject; Quest starts an
+        // inactive travel quest in CheckActivateForTravel.
         if(Input.GetButtonDown("Fire1")) {
             derp.SendMessage("CheckActivateForTravel");
-            (player.GetComponent(typeof(ThirdPersonController)) as ThirdPersonController).AddControl();
+            (player.GetComponent(typeof(PlayerController)) as PlayerController).AddControl();
             questCamera.active = false;
         }
     }

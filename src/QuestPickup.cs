@@ -100,3 +100,10 @@ public class QuestPickup : MonoBehaviour
   	}
   
 }
+
+//Pickup is destroyed when taken; Collection stays in the scene with its particles stopped
+public enum PickType
+{
+	Pickup,
+	Collection
+}

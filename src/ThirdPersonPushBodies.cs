@@ -4,14 +4,14 @@ using UnityEngine;
 /// <summary>
 /// Pushes non-kinematic rigidbodies on pushLayers when the controller walks into them.
 /// </summary>
-[RequireComponent(typeof(ThirdPersonController))]
+[RequireComponent(typeof(PlayerController))]
 [Serializable]
 public class ThirdPersonPushBodies : MonoBehaviour
 {
     public float pushPower;
     public LayerMask pushLayers;
     [System.NonSerialized]
-    private ThirdPersonController controller;
+    private PlayerController controller;
 
     public ThirdPersonPushBodies()
     {
@@ -21,7 +21,7 @@ public class ThirdPersonPushBodies : MonoBehaviour
     
     public void Start()
     {
-        this.controller = (ThirdPersonController)this.GetComponent(typeof(ThirdPersonController));
+        this.controller = (PlayerController)this.GetComponent(typeof(PlayerController));
     }
     
     public void OnControllerColliderHit(ControllerColliderHit hit)
@@ -33,8 +33,8 @@ public class ThirdPersonPushBodies : MonoBehaviour
         // Skips hits moving down faster than 0.3, such as landing on the body.
         if (hit.moveDirection.y < (0.3f * -1)) { return; }
         Vector3 pushDir = new Vector3(hit.moveDirection.x, 0, hit.moveDirection.z);
-        // Speed is capped at walkSpeed, so running pushes no harder than walking.
-        rigidbody.velocity = pushDir * pushPower * Mathf.Min(controller.GetSpeed(), controller.walkSpeed);
+        // Speed is capped at the walking speed, so running pushes no harder than walking.
+        rigidbody.velocity = pushDir * pushPower * Mathf.Min(controller.GetSpeed(), controller.speed);
     }
     
     public void Main()

@@ -70,15 +70,15 @@ public class Zone1Controller : MonoBehaviour
     {
         // The gem of the zone just finished stays hidden here, so activateGem can reveal it with
         // its effect.
-        if (GameController.instance.zone1Complete && GameController.instance.GetLastCompletedZone() != "zone1")
+        if (GameController.instance.zone1Complete && GameController.instance.GetLastCompletedZone() != "Zone1")
             this.gems[0].active = true;
-        if (GameController.instance.zone2Complete && GameController.instance.GetLastCompletedZone() != "zone2")
+        if (GameController.instance.zone2Complete && GameController.instance.GetLastCompletedZone() != "Zone2")
             this.gems[1].active = true;
-        if (GameController.instance.zone3Complete && GameController.instance.GetLastCompletedZone() != "zone3")
+        if (GameController.instance.zone3Complete && GameController.instance.GetLastCompletedZone() != "Zone3")
             this.gems[2].active = true;
-        if (GameController.instance.zone4Complete && GameController.instance.GetLastCompletedZone() != "zone4")
+        if (GameController.instance.zone4Complete && GameController.instance.GetLastCompletedZone() != "Zone4")
             this.gems[3].active = true;
-        if (GameController.instance.zone5Complete && GameController.instance.GetLastCompletedZone() != "zone5")
+        if (GameController.instance.zone5Complete && GameController.instance.GetLastCompletedZone() != "Zone5")
             this.gems[4].active = true;
         this.activateCitizen();
     }

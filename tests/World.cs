@@ -1,0 +1,41 @@
+// Each test starts a fresh world of the engine stand-in with the game's scenes registered.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class World
+{
+	protected World()
+	{
+		Host.Reset();
+		Host.Echo = false;
+		Scenes.Register();
+	}
+
+	// Intro, New Game, the film skipped, Zone1 downloaded, Play Game!: the player in Zone1.
+	protected static void PlayZone1()
+	{
+		Host.LoadLevel("Intro");
+		Host.Step();
+		Click("New Game");
+		Host.Wait(2.5f);
+		Click("Skip Video");
+		Host.Wait(1.5f);
+		Click("Play Game!");
+		Host.Wait(2);
+	}
+
+	protected static void Click(string text)
+	{
+		Assert.True(Host.Click(text), "no button \"" + text + "\" among: " + string.Join(", ", Host.Drawn));
+		Host.Step();
+	}
+
+	protected static Drawn Drawn(string text) { return Host.Drawn.FirstOrDefault(d => d.Text == text); }
+
+	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+	protected static PlayerStatus Player { get { return PlayerStatus.instance; } }
+}
