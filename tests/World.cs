@@ -27,6 +27,22 @@ public abstract class World
 		Host.Wait(2);
 	}
 
+	// A GameController as the Intro leaves it, then the level loaded as Play Game! loads it.
+	protected static void StartIn(string level)
+	{
+		Object.Instantiate(Scenes.GameControllerPrefab());
+		Host.Step();
+		Host.LoadLevel(level);
+		Host.Step();
+	}
+
+	protected static void Walk(string axis, float value, float seconds)
+	{
+		Host.SetAxis(axis, value);
+		Host.Wait(seconds);
+		Host.SetAxis(axis, 0);
+	}
+
 	protected static void Click(string text)
 	{
 		Assert.True(Host.Click(text), "no button \"" + text + "\" among: " + string.Join(", ", Host.Drawn));
@@ -38,4 +54,7 @@ public abstract class World
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	protected static PlayerStatus Player { get { return PlayerStatus.instance; } }
+	protected static Transform Buzz { get { return GameObject.Find("Buzz").transform; } }
+	protected static PlayerController Controller { get { return Find<PlayerController>("Buzz"); } }
+	protected static Animation PlayerClips { get { return Find<Animation>("Buzz"); } }
 }

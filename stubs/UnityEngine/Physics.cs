@@ -340,9 +340,11 @@ namespace UnityEngine
 					{
 						if (!(other is TerrainCollider)) now[key] = new Collider[] { body, other };
 					}
-					else if (!(body is CharacterController) && !collisions.ContainsKey(key))
-						hits.Add(new Collider[] { body, other });
-					if (!body.isTrigger && !other.isTrigger) collisions[key] = new Collider[] { body, other };
+					else if (!(body is CharacterController))
+					{
+						if (!collisions.ContainsKey(key)) hits.Add(new Collider[] { body, other });
+						collisions[key] = new Collider[] { body, other };
+					}
 				}
 			}
 			foreach (KeyValuePair<string, Collider[]> pair in new List<KeyValuePair<string, Collider[]>>(collisions))
