@@ -345,7 +345,8 @@ public static class Scenes
 	public static Quest QuestGiver(string name, string questId, Vector3 position)
 	{
 		GameObject npc = NPC(name, position);
-		GameObject giver = Make("Quest" + questId, position, npc);
+		// The quest hovers at head height; the talk trigger reaches down to the ground.
+		GameObject giver = Make("Quest" + questId, position + new Vector3(0, 3, 0), npc);
 		giver.AddComponent<MeshRenderer>();
 		giver.AddComponent<Light>().enabled = false;
 		Quest quest = giver.AddComponent<Quest>();
@@ -363,13 +364,13 @@ public static class Scenes
 		quest.activations = new GameObject[0];
 		CapsuleCollider talk = Trigger<CapsuleCollider>(giver);
 		talk.radius = 3;
-		talk.height = 4;
-		talk.center = new Vector3(0, 1, 0);
+		talk.height = 6;
+		talk.center = new Vector3(0, -2, 0);
 		giver.AddComponent<QuestController>();
 		return quest;
 	}
 
-	static void Zone1()
+	public static void Zone1()
 	{
 		ZoneLayout();
 		GameObject sparkles = Effect("GemSparkles");

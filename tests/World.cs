@@ -46,7 +46,18 @@ public abstract class World
 	protected static void Click(string text)
 	{
 		Assert.True(Host.Click(text), "no button \"" + text + "\" among: " + string.Join(", ", Host.Drawn));
-		Host.Step();
+		Host.Step(2);
+	}
+
+	// Blinking pictures: true when it is drawn in some frame within that time.
+	protected static bool ShownWithin(string text, float seconds)
+	{
+		for (float t = 0; t < seconds; t += Host.DeltaTime)
+		{
+			Host.Step();
+			if (Drawn(text) != null) return true;
+		}
+		return false;
 	}
 
 	protected static Drawn Drawn(string text) { return Host.Drawn.FirstOrDefault(d => d.Text == text); }

@@ -69,6 +69,7 @@ namespace UnityEngine
 			pendingLevel = null; buttonsNext.Clear(); keysNext.Clear(); buttons.Clear(); keys.Clear(); axes.Clear();
 			clickNext = null; click = null; drawing.Clear(); Drawn.Clear(); Log.Clear(); Errors.Clear(); Sounds.Clear(); Downloads.Clear();
 			time = 0; realtime = 0; deltaTime = 0; Frame = 0; LoadedLevel = "";
+			DeltaTime = 0.02f; DownloadSeconds = 0.5f; FilmSeconds = 5;
 			Time.timeScale = 1; AudioListener.volume = 1; Screen.width = 1280; Screen.height = 720; Screen.fullScreen = false;
 			Application.platform = RuntimePlatform.WindowsWebPlayer;
 			Random.seed = 1;
