@@ -405,7 +405,7 @@ public class MenuTests : World
 		GameController game = GameController.instance;
 		game.currentQuestId = "2";
 		game.FinishQuest(1);
-		Host.Step();
+		Host.Wait(0.5f);
 		Assert.Equal("2", game.currentQuestId);
 		Assert.Contains("CurrentQuest=2", WebPage.Cookies);
 		Assert.Contains("Quest1Complete=False", WebPage.Cookies);
@@ -415,7 +415,8 @@ public class MenuTests : World
 		Host.Reset();
 		Scenes.Register();
 		WebPage.Cookies = "CurrentQuest=1; CurrentLevel=2; level1Complete=true; level2Complete=True; Wand1Level=3";
-		StartIn("Zone2");
+		Object.Instantiate(Scenes.GameControllerPrefab());
+		Host.Step();
 		GameController.instance.StartSaveDownload();
 		Host.Wait(0.5f);
 		Assert.False(GameController.instance.zone1Complete);
