@@ -363,7 +363,7 @@ public static class Scenes
 		quest.objectiveImage2 = Tex("objective" + questId + "Met", 40, 40);
 		quest.activations = new GameObject[0];
 		CapsuleCollider talk = Trigger<CapsuleCollider>(giver);
-		talk.radius = 3;
+		talk.radius = 2;
 		talk.height = 6;
 		talk.center = new Vector3(0, -2, 0);
 		giver.AddComponent<QuestController>();

@@ -151,8 +151,7 @@ namespace UnityEngine
 				}
 			}
 			transform.position = pos;
-			velocity = Time.deltaTime > 0 ? (pos - start) / Time.deltaTime : Vector3.zero;
-			isGrounded = (flags & CollisionFlags.CollidedBelow) != 0;
+			// Hits are sent while velocity and isGrounded still hold the last Move's values.
 			foreach (KeyValuePair<Collider, Vector3> hit in hits)
 			{
 				ControllerColliderHit info = new ControllerColliderHit();
@@ -164,6 +163,8 @@ namespace UnityEngine
 				info.point = pos;
 				Host.Send(gameObject, "OnControllerColliderHit", info, true, false);
 			}
+			velocity = Time.deltaTime > 0 ? (pos - start) / Time.deltaTime : Vector3.zero;
+			isGrounded = (flags & CollisionFlags.CollidedBelow) != 0;
 			return flags;
 		}
 
