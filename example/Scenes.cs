@@ -7,6 +7,9 @@ using UnityEngine;
 
 public static class Scenes
 {
+	// The floor's layer: drops stop on it alone.
+	public const int Ground = 8;
+
 	public static void Register()
 	{
 		Host.PageFolder = Path.Combine(AppContext.BaseDirectory, "page");
@@ -100,7 +103,7 @@ public static class Scenes
 		pickup.sound = Sound(name + "Sound");
 		Trigger<SphereCollider>(prefab).radius = 0.75f;
 		DroppableMover mover = prefab.AddComponent<DroppableMover>();
-		mover.collisionMask = -1;
+		mover.collisionMask = 1 << Ground;
 		return mover;
 	}
 
@@ -108,7 +111,9 @@ public static class Scenes
 	{
 		GameObject prefab = Host.Prefab("Enemy");
 		Clips(prefab, "hoverfly", "throw", "struck", "immobilize", "licking");
-		prefab.AddComponent<CharacterController>();
+		CharacterController body = prefab.AddComponent<CharacterController>();
+		body.center = new Vector3(0, 1.5f, 0);
+		body.height = 3;
 		GameObject model = Make("EnemyModel", Vector3.zero, prefab);
 		model.AddComponent<SkinnedMeshRenderer>();
 		GameObject blob = Make("HoneyBlob", Vector3.zero, prefab);
@@ -209,7 +214,7 @@ public static class Scenes
 
 	public static void ZoneLayout()
 	{
-		Make("Terrain", Vector3.zero).AddComponent<TerrainCollider>();
+		Make("Terrain", Vector3.zero).AddComponent<TerrainCollider>().gameObject.layer = Ground;
 		MakePlayer(Vector3.zero);
 		MakeHUD();
 		MakeFade();

@@ -54,7 +54,7 @@ public class BossRespawn : MonoBehaviour
 		// Before setActive there is no boss to kill; henchmen and destroyObjects are destroyed
 		// either way.
 		if (currentEnemy)
-			((BossAI)currentEnemy.GetComponent (typeof(BossAI))).Die ();
+			((BossAI)currentEnemy.GetComponent (typeof(BossAI))).StartCoroutine (((BossAI)currentEnemy.GetComponent (typeof(BossAI))).Die ());
 		for (var i = 0; i < henchmen.Length; i++)
 		{
 			Destroy (henchmen[i]);
