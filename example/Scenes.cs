@@ -346,13 +346,24 @@ public static class Scenes
 		return npc;
 	}
 
-	// A quest giver: its quest sits on a child with the talk trigger, a renderer and a light.
+	// What a character says sits on a child at head height, with a renderer and a talk trigger
+	// that reaches down to the ground.
+	public static GameObject Talk(GameObject npc, string name, float radius)
+	{
+		GameObject talk = Make(name, npc.transform.position + new Vector3(0, 3, 0), npc);
+		talk.AddComponent<MeshRenderer>();
+		CapsuleCollider trigger = Trigger<CapsuleCollider>(talk);
+		trigger.radius = radius;
+		trigger.height = 6;
+		trigger.center = new Vector3(0, -2, 0);
+		return talk;
+	}
+
+	// A quest giver: its quest sits on the talk child, with a light.
 	public static Quest QuestGiver(string name, string questId, Vector3 position)
 	{
 		GameObject npc = NPC(name, position);
-		// The quest hovers at head height; the talk trigger reaches down to the ground.
-		GameObject giver = Make("Quest" + questId, position + new Vector3(0, 3, 0), npc);
-		giver.AddComponent<MeshRenderer>();
+		GameObject giver = Talk(npc, "Quest" + questId, 2);
 		giver.AddComponent<Light>().enabled = false;
 		Quest quest = giver.AddComponent<Quest>();
 		quest.questID = questId;
@@ -367,10 +378,6 @@ public static class Scenes
 		quest.objectiveImage = Tex("objective" + questId, 40, 40);
 		quest.objectiveImage2 = Tex("objective" + questId + "Met", 40, 40);
 		quest.activations = new GameObject[0];
-		CapsuleCollider talk = Trigger<CapsuleCollider>(giver);
-		talk.radius = 2;
-		talk.height = 6;
-		talk.center = new Vector3(0, -2, 0);
 		giver.AddComponent<QuestController>();
 		return quest;
 	}
@@ -397,9 +404,7 @@ public static class Scenes
 		zone.quest1Char = GameObject.Find("QuestGiver1");
 
 		zone.mayor = NPC("Mayor", new Vector3(16, 0, 12));
-		LevelLoadNPC mayor = Make("MayorTalk", zone.mayor.transform.position, zone.mayor).AddComponent<LevelLoadNPC>();
-		mayor.gameObject.AddComponent<MeshRenderer>();
-		Trigger<CapsuleCollider>(mayor.gameObject).radius = 3;
+		LevelLoadNPC mayor = Talk(zone.mayor, "MayorTalk", 3).AddComponent<LevelLoadNPC>();
 		mayor.noZoneComplete = "Welcome to Hive City! Where will you fly?";
 		mayor.Zone1CompleteCopy = "You saved Hive City! Where to next?";
 		mayor.Zone2CompleteCopy = "You saved Honey Falls! Where to next?";
@@ -416,9 +421,7 @@ public static class Scenes
 			Trigger<SphereCollider>(point);
 			point.AddComponent<Waypoint>().wayPointName = "" + (char)('a' + i);
 		}
-		FinalBossNPC final = Make("CitizenTalk", zone.citizen.transform.position, zone.citizen).AddComponent<FinalBossNPC>();
-		final.gameObject.AddComponent<MeshRenderer>();
-		Trigger<CapsuleCollider>(final.gameObject).radius = 3;
+		FinalBossNPC final = Talk(zone.citizen, "CitizenTalk", 3).AddComponent<FinalBossNPC>();
 		final.dialogue = "Maddy is attacking the hive! Destroy her switches!";
 
 		zone.maddy = Make("Maddy", new Vector3(-20, 0, 40));
