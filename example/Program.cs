@@ -28,7 +28,8 @@ public static class Program
 					break;
 				case "click":
 					if (!Host.Click(rest)) Console.WriteLine("no button \"" + rest + "\" on screen");
-					Host.Step();
+					// The frame that takes the click, and the one that draws what it did.
+					Host.Step(2);
 					break;
 				case "key":
 					Host.PressKey(rest);

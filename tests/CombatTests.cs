@@ -276,5 +276,20 @@ public class CombatTests : World
 		Assert.True(through);
 		Host.Wait(1.2f);
 		Assert.False(through);
+
+		// Layer 13 lets a bullet through to the switch behind it, which takes the damage.
+		GameObject glass = Scenes.Make("Glass", new Vector3(-4, 1, 0));
+		glass.AddComponent<BoxCollider>();
+		glass.layer = 13;
+		FinalBossDestructableDamage target = Scenes.Make("Switch", new Vector3(-4, 0, 3)).AddComponent<FinalBossDestructableDamage>();
+		Bullet hit = (Bullet)Object.Instantiate(Find<PlayerAttack>("Buzz").bullet, new Vector3(-4, 1, -3), Quaternion.identity);
+		hit.shooterPos = hit.transform.position;
+		hit.rigidbody.velocity = new Vector3(0, 0, 10);
+		Host.Wait(0.45f);
+		Assert.True(hit);
+		Assert.Equal(3, target.hitPoints);
+		Host.Wait(0.3f);
+		Assert.False(hit);
+		Assert.Equal(2, target.hitPoints);
 	}
 }
