@@ -70,7 +70,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<int, string> entry in new List<KeyValuePair<int, string>>(playing))
 				if (entry.Value == name) playing.Remove(entry.Key);
 		}
-		public bool IsPlaying(string name) { return playing.ContainsValue(name); }
 
 		internal override void AfterCopy()
 		{
