@@ -224,6 +224,21 @@ public class MenuTests : World
 	}
 
 	[Fact]
+	public void J07_TheMayorFromZone1ReloadsZone1AtOnce()
+	{
+		StartIn("Zone1");
+		Host.Wait(0.5f);
+		Transform before = Buzz;
+		Host.PressKey("q");
+		Host.Step();
+		Click("Go See The Mayor");
+		Host.Wait(1.6f);
+		Assert.Equal("Zone1", Host.LoadedLevel);
+		Assert.False(before);
+		Assert.DoesNotContain("Zone0.unity3d", Host.Downloads.Skip(1));
+	}
+
+	[Fact]
 	public void J07_SaveAndQuitWritesTheSaveAndReturnsToTheIntro()
 	{
 		StartIn("Zone2");

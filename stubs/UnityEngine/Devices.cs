@@ -126,7 +126,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			Host.Log.Add(text);
 			if (Host.Echo) Console.WriteLine(text);
 		}
 
@@ -134,7 +133,6 @@ namespace UnityEngine
 		{
 			string text = message == null ? "Null" : message.ToString();
 			Host.Errors.Add(text);
-			Host.Log.Add(text);
 			if (Host.Echo) Console.WriteLine("error: " + text);
 		}
 	}

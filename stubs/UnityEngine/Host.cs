@@ -52,7 +52,6 @@ namespace UnityEngine
 		public static long Frame;
 		public static string LoadedLevel = "";
 		public static List<Drawn> Drawn = new List<Drawn>();
-		public static List<string> Log = new List<string>();
 		public static List<string> Errors = new List<string>();
 		public static List<string> Sounds = new List<string>();
 		public static List<string> Downloads = new List<string>();
@@ -67,7 +66,7 @@ namespace UnityEngine
 			}
 			objects.Clear(); toAwake.Clear(); coroutines.Clear(); toDestroy.Clear(); scenes.Clear();
 			pendingLevel = null; buttonsNext.Clear(); keysNext.Clear(); buttons.Clear(); keys.Clear(); axes.Clear();
-			clickNext = null; click = null; drawing.Clear(); Drawn.Clear(); Log.Clear(); Errors.Clear(); Sounds.Clear(); Downloads.Clear();
+			clickNext = null; click = null; drawing.Clear(); Drawn.Clear(); Errors.Clear(); Sounds.Clear(); Downloads.Clear();
 			time = 0; realtime = 0; deltaTime = 0; Frame = 0; LoadedLevel = "";
 			DeltaTime = 0.02f; DownloadSeconds = 0.5f; FilmSeconds = 5;
 			Time.timeScale = 1; AudioListener.volume = 1; Screen.width = 1280; Screen.height = 720; Screen.fullScreen = false;
@@ -215,7 +214,7 @@ namespace UnityEngine
 
 		// Main() (a converted script's load-time code), then Awake(), once a component's fields are
 		// set: after the scene builder, after Instantiate's copy, or before the next frame.
-		public static void Awaken()
+		internal static void Awaken()
 		{
 			while (toAwake.Count > 0)
 			{
@@ -459,8 +458,6 @@ namespace UnityEngine
 			Calls.Clear();
 			answers.Clear();
 		}
-
-		public static List<string> CallNames() { return Calls.ConvertAll(c => c.Substring(0, c.IndexOf('('))); }
 
 		internal static void Call(string functionName, object[] args)
 		{
