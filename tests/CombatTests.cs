@@ -6,13 +6,6 @@ public class CombatTests : World
 {
 	static T[] All<T>() where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
-	static void Turn(float degrees)
-	{
-		Host.SetAxis("Mouse X", degrees);
-		Host.Step();
-		Host.SetAxis("Mouse X", 0);
-	}
-
 	static void Shoot(string button)
 	{
 		Host.PressButton(button);

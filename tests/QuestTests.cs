@@ -268,13 +268,6 @@ public class QuestTests : World
 		Assert.True(Host.Shows("Quest 1: will you help?"));
 	}
 
-	static void Turn(float degrees)
-	{
-		Host.SetAxis("Mouse X", degrees);
-		Host.Step();
-		Host.SetAxis("Mouse X", 0);
-	}
-
 	[Fact]
 	public void QuestRules_CountsColoursWaypointsLookupsAndQuestions()
 	{

@@ -43,6 +43,14 @@ public abstract class World
 		Host.SetAxis(axis, 0);
 	}
 
+	// Mouse X for one frame turns the player by that many degrees.
+	protected static void Turn(float degrees)
+	{
+		Host.SetAxis("Mouse X", degrees);
+		Host.Step();
+		Host.SetAxis("Mouse X", 0);
+	}
+
 	protected static void Click(string text)
 	{
 		Assert.True(Host.Click(text), "no button \"" + text + "\" among: " + string.Join(", ", Host.Drawn));

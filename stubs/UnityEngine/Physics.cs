@@ -238,11 +238,6 @@ namespace UnityEngine
 			return best;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, float.PositiveInfinity, -5);
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
 		{
 			RaycastHit hit;
