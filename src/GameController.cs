@@ -111,6 +111,7 @@ public class GameController : MonoBehaviour
         DontDestroyOnLoad(this);
 
         StartCoroutine(DownloadFlyingGame());
+        StartCoroutine(LoadSharedObjects());
         if (downloadZone1)
         {
             StartDownload("Zone1", 0);
@@ -129,7 +130,7 @@ public class GameController : MonoBehaviour
         {
             playingHowLong = (int)(Time.realtimeSinceStartup + showPlayMenuTime);
             takeABreakGUI = true;
-            HUD.instance.openGoOutsideWindow();
+            if (HUD.instance) HUD.instance.openGoOutsideWindow();
         }
         // Q and F share one 0.2 second cooldown, so one keypress cannot trigger both actions or
         // repeat while the menu opens.

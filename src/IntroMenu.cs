@@ -140,6 +140,7 @@ public class IntroMenu : MonoBehaviour
 			GameController.instance.SendWebTrend("NewGame");
 			GameController.instance.StartCoroutine_Auto(GameController.instance.DeleteCookies());
 			GameController.instance.money = 0;
+			GameController.instance.SetCurrentLevel(1);
 			GameController.instance.wand1Level = 1;
 			GameController.instance.wand2Level = 1;
 			GameController.instance.zone1Complete = false;

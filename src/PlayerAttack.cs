@@ -142,7 +142,7 @@ public class PlayerAttack : MonoBehaviour
         bullet.transform.Rotate(15, 0, 0);
         
         // bullet speed
-        int speed = this.freezeBulletSpeed + (GameController.instance.wand1Level - 1) * 10;
+        int speed = this.freezeBulletSpeed + (GameController.instance.wand2Level - 1) * 10;
         bullet.rigidbody.velocity = bullet.transform.TransformDirection(Vector3.forward * (speed * -1));
         
         bullet.freezeTime = this.freezeBulletTime;

@@ -123,7 +123,7 @@ public class PlayerStatus : MonoBehaviour {
     buzz.renderer.enabled = true;
     yield return new WaitForSeconds(1);
     
-    Destroy(sparkles);
+    Destroy(sparkles.gameObject);
     controller.AddControl();
     ((CharacterController)GetComponent(typeof(CharacterController))).detectCollisions = true;
            
@@ -155,7 +155,7 @@ public class PlayerStatus : MonoBehaviour {
     buzz.renderer.enabled = true;
     yield return new WaitForSeconds(1);
     
-    Destroy(sparkles);
+    Destroy(sparkles.gameObject);
     controller.AddControl();
     ((CharacterController)GetComponent(typeof(CharacterController))).detectCollisions = true;
            
@@ -207,7 +207,7 @@ public class PlayerStatus : MonoBehaviour {
       buzz.renderer.enabled = true;
       yield return new WaitForSeconds(1);
       
-      Destroy(sparkles);
+      Destroy(sparkles.gameObject);
       controller.AddControl();
       ((CharacterController)GetComponent(typeof(CharacterController))).detectCollisions = true;
     }
@@ -245,7 +245,7 @@ public class PlayerStatus : MonoBehaviour {
       buzz.renderer.enabled = true;
       yield return new WaitForSeconds(1);
       
-      Destroy(sparkles2);
+      Destroy(sparkles2.gameObject);
       controller.AddControl();
       ((CharacterController)GetComponent(typeof(CharacterController))).detectCollisions = true;
       

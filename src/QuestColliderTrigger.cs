@@ -17,11 +17,9 @@ public class QuestColliderTrigger : MonoBehaviour
     	questCamera.active = false;
     }
 
-    /// <summary>
-    /// Any collider entering, not only the player, removes control and opens the quest camera.
-    /// </summary>
     public void OnTriggerEnter(Collider col)
     {
+        if (col.transform != player) return;
         (player.GetComponent(typeof(PlayerController)) as PlayerController).RemoveControl();
     	questCamera.active = true;
         displayObjectiveTest();

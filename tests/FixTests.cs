@@ -44,7 +44,9 @@ public class FixTests : World
 		travel.questFinish = turnIn;
 		point.AddComponent<MeshRenderer>();
 		point.AddComponent<Light>();
-		point.AddComponent<SphereCollider>().isTrigger = true;
+		SphereCollider area = point.AddComponent<SphereCollider>();
+		area.isTrigger = true;
+		area.radius = 3;
 		QuestColliderTrigger trigger = point.AddComponent<QuestColliderTrigger>();
 		trigger.player = Buzz;
 		trigger.questCamera = Scenes.Make("QuestCamera", new Vector3(0, 5, 0));
@@ -62,6 +64,10 @@ public class FixTests : World
 		Assert.True(Controller.IsControllable());
 		Assert.False(trigger.questCamera.active);
 		Assert.DoesNotContain(Host.Errors, e => e.Contains("CheckActivateForTravel"));
+		// The wand shot fired by the same Fire1 flies through the point and changes nothing.
+		Host.Wait(1);
+		Assert.True(Controller.IsControllable());
+		Assert.False(trigger.questCamera.active);
 	}
 
 	[Fact]

@@ -50,10 +50,12 @@ public class MenuTests : World
 		game.money = 120;
 		game.wand1Level = 2;
 		game.zone2Complete = true;
+		game.SetCurrentLevel(3);
 		Host.Wait(0.5f);
 		Click("New Game");
 		Host.Wait(0.5f);
 		Assert.Equal(0, game.money);
+		Assert.Equal(1, game.GetCurrentLevel());
 		Assert.Equal(1, game.wand1Level);
 		Assert.False(game.zone2Complete);
 		Assert.Equal("", WebPage.Cookies);
@@ -67,6 +69,7 @@ public class MenuTests : World
 		Click("Play Game!");
 		Host.Wait(1);
 		Assert.Equal("Zone1", Host.LoadedLevel);
+		Assert.Contains("CurrentLevel=1", WebPage.Cookies);
 		Assert.Equal(new[] { "NewGame", "IntroStarted", "IntroSkipped", "Downloading_Zone1", "Loading_Zone1", "PlayGame" },
 			WebPage.Calls.Where(c => c.StartsWith("siteTracking")).Select(c => c.Split('(', ',')[1]).ToArray());
 		Assert.Contains("doubleClick()", WebPage.Calls);
@@ -123,6 +126,7 @@ public class MenuTests : World
 		Host.DownloadSeconds = 2;
 		StartIn("Zone1");
 		Assert.Contains("Zone0.unity3d", Host.Downloads);
+		Assert.Contains("Shared.unity3d", Host.Downloads);
 		GameController game = GameController.instance;
 		game.StartDownload("Zone2", 5);
 		Host.Wait(0.5f);
@@ -140,10 +144,6 @@ public class MenuTests : World
 		game.StartDownload("Zone2", 0);
 		Host.Wait(2);
 		Assert.Equal(1, Host.Downloads.Count(d => d == "Zone2.unity3d"));
-
-		game.StartCoroutine(game.LoadSharedObjects());
-		Host.Wait(2.5f);
-		Assert.Contains("Shared.unity3d", Host.Downloads);
 		Assert.NotNull(game.zone0);
 	}
 
@@ -275,6 +275,9 @@ public class MenuTests : World
 		Host.Wait(110);
 		Click("Take A Break");
 		Assert.Equal("Intro", Host.LoadedLevel);
+		// At the Intro no HUD is live, so the next half hour pauses nothing.
+		Host.Wait(1810);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -381,6 +384,10 @@ public class MenuTests : World
 		Assert.Equal(2, game.wand1Level);
 		Assert.Equal(1, game.wand2Level);
 		Assert.True(ShownWithin("wandUpgrade1", 0.5f));
+		Host.Wait(6);
+		Host.PressButton("Fire2");
+		Host.Wait(0.3f);
+		Assert.Equal(30, (Object.FindObjectOfType(typeof(FreezeBullet)) as FreezeBullet).rigidbody.velocity.magnitude, 1);
 		game.AddMoney(150);
 		Assert.Equal(3, game.wand1Level);
 		Assert.Equal(3, game.wand2Level);

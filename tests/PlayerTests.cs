@@ -180,6 +180,7 @@ public class PlayerTests : World
 		Assert.Equal(6, Player.health);
 		Assert.Equal(place.z, Buzz.position.z, 2);
 		Assert.True(Controller.IsControllable());
+		Assert.Null(GameObject.Find("Sparkles"));
 		Assert.Contains(WebPage.Calls, c => c.StartsWith("siteTracking(Died, Zone1_Quest0_Died"));
 	}
 
@@ -195,6 +196,7 @@ public class PlayerTests : World
 		Assert.Equal(6, Player.health);
 		Assert.Equal(quest.transform.TransformPoint(0, -3, 3).z, Buzz.position.z, 2);
 		Assert.True(Controller.IsControllable());
+		Assert.Null(GameObject.Find("Sparkles"));
 	}
 
 	[Fact]

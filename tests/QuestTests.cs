@@ -266,6 +266,7 @@ public class QuestTests : World
 		Assert.Equal(Find<Quest>("Quest1").transform.TransformPoint(0, -3, 1.9f).z, Buzz.position.z, 1);
 		Host.Wait(3);
 		Assert.True(Host.Shows("Quest 1: will you help?"));
+		Assert.Null(GameObject.Find("Sparkles"));
 	}
 
 	[Fact]
