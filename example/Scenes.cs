@@ -439,6 +439,7 @@ public static class Scenes
 		FinalBossAI beebot = zone.beebot.AddComponent<FinalBossAI>();
 		beebot.cam = Make("BeebotCamera", new Vector3(20, 3, 30), zone.beebot).AddComponent<Camera>();
 		beebot.projectile = EnemyBulletPrefab();
+		beebot.shootSpeed = 10;
 
 		zone.antennas = Make("Antennas", new Vector3(0, 0, 40));
 		for (int i = 0; i < zone.switchCount; i++)
@@ -446,6 +447,9 @@ public static class Scenes
 			GameObject antenna = Make("Switch" + (i + 1), new Vector3(-22 + i * 4, 0, 40), zone.antennas);
 			antenna.AddComponent<MeshRenderer>();
 			antenna.AddComponent<FinalBossDestructableDamage>().dieTexture = Tex("brokenSwitch", 64, 64);
+			CapsuleCollider mast = antenna.GetComponent<CapsuleCollider>();
+			mast.height = 6;
+			mast.center = new Vector3(0, 3, 0);
 		}
 		zone.sounds = Make("Sounds", Vector3.zero);
 		zone.sounds.AddComponent<AudioSource>();

@@ -12,6 +12,20 @@ public class CombatTests : World
 		Host.Wait(0.6f);
 	}
 
+	// Turns the player to face a point, by the mouse.
+	static void Face(Vector3 point)
+	{
+		Vector3 local = Buzz.InverseTransformPoint(point);
+		Turn(Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg);
+	}
+
+	static void GoTo(Vector3 point)
+	{
+		Host.SetAxis("Vertical", 1);
+		for (int step = 0; step < 1000 && Vector3.Distance(Buzz.position, point) > 0.5f; step++) Face(point);
+		Host.SetAxis("Vertical", 0);
+	}
+
 	static EnemyRespawn Spawner(Vector3 position, float range, GameObject parent)
 	{
 		EnemyRespawn spawner = Scenes.Make("Spawner", position, parent).AddComponent<EnemyRespawn>();
@@ -198,7 +212,6 @@ public class CombatTests : World
 		Assert.True(zone.citizen.active);
 		Assert.False(zone.mayor.active);
 		Assert.False(zone.quest1Char.active);
-		Player.health = 1000;
 
 		Buzz.position = zone.citizen.transform.TransformPoint(0, 0, -2.5f);
 		Host.Wait(2.5f);
@@ -208,12 +221,24 @@ public class CombatTests : World
 		Assert.True(zone.maddy.active && zone.beebot.active && zone.antennas.active);
 		Assert.True(Controller.IsControllable());
 		Assert.True(Host.Shows("Destroy the switches!"));
-		Host.Wait(25);
-		Assert.NotEmpty(All<SmartEnemyAI>());
 
-		foreach (FinalBossDestructableDamage antenna in All<FinalBossDestructableDamage>()) antenna.SendMessage("ApplyDamage", 3);
+		// Each switch from six units in front, Fire1 until it breaks; Maddy's baddies join in.
+		int baddies = 0;
+		foreach (FinalBossDestructableDamage antenna in All<FinalBossDestructableDamage>().OrderBy(a => a.transform.position.x))
+		{
+			GoTo(antenna.transform.position + new Vector3(0, 0, -6));
+			for (int shot = 0; antenna.hitPoints > 0; shot++)
+			{
+				Assert.True(shot < 5, antenna.name + " still stands");
+				Face(antenna.transform.position);
+				Shoot("Fire1");
+			}
+			baddies = System.Math.Max(baddies, All<SmartEnemyAI>().Length);
+		}
+		Assert.True(baddies > 0);
 		Host.Wait(6);
 		Assert.Empty(All<SmartEnemyAI>());
+		Assert.True(Player.health > 0);
 		Assert.NotNull(Drawn("outro.ogv"));
 		Assert.False(Controller.IsControllable());
 		Host.Wait(Host.FilmSeconds);
