@@ -154,7 +154,7 @@ public class BossAI : MonoBehaviour
 			{
 				// The int Range excludes 4, so about one throw in four plays a throw sound. It
 				// never cuts off a clip that is still playing.
-				if (!this.audio.isPlaying && UnityEngine.Random.Range(0, 4) == 1)
+				if (!this.audio.isPlaying && UnityEngine.Random.Range(0, 4) == 1 && this.throwSounds.Length > 0)
 				{
 					this.audio.Stop();
 					this.audio.clip = this.throwSounds[UnityEngine.Random.Range(0, this.throwSounds.Length)];

@@ -17,6 +17,7 @@ public class Bullet : MonoBehaviour
 	public Vector3 shooterPos;
 	public Transform splatParticleEffect;
 	float destroyTime = 0f;
+	bool splattered = false;
 	
 	public void Start()
 	{
@@ -95,6 +96,8 @@ public class Bullet : MonoBehaviour
 
 	public IEnumerator CreateSplatter()
 	{
+		if (splattered) yield break;
+		splattered = true;
 		if (((bool)splatParticleEffect))
 		{
 			var bulletSplatter = (Transform)Instantiate(splatParticleEffect,transform.position,transform.rotation);

@@ -11,6 +11,7 @@ public class EnemyBullet : MonoBehaviour
 	public bool knockback = false;
 	public Transform splatParticleEffect;
 	private float destroyTime = 0;
+	private bool splattered = false;
 	
 	public void Start ()
 	{
@@ -68,6 +69,9 @@ public class EnemyBullet : MonoBehaviour
 	//the splatter effect upon collision	
 	public IEnumerator CreateSplatter ()
 	{
+		if (splattered)
+			yield break;
+		splattered = true;
 		if (splatParticleEffect)
 		{
 			var splat = (Transform)Instantiate (splatParticleEffect, transform.position, transform.rotation);

@@ -21,6 +21,7 @@ public class EnemyRespawn : MonoBehaviour
     GameObject currentEnemy;
 
     bool wasOutside = true;
+    bool returning = false;
     float returnSpeed = 5;
     CharacterController characterController;
     SmartEnemyAI enemyAI;
@@ -56,7 +57,7 @@ public class EnemyRespawn : MonoBehaviour
                 wasOutside = false;
 
             }
-            else if (currentEnemy && !wasOutside && !currentEnemy.GetComponent<SmartEnemyAI>().IsFrozen())
+            else if (currentEnemy && !wasOutside && !returning && !currentEnemy.GetComponent<SmartEnemyAI>().IsFrozen())
             {
                 StartCoroutine(ReturnToSpawn());
                 wasOutside = true;
@@ -67,6 +68,7 @@ public class EnemyRespawn : MonoBehaviour
 
     public IEnumerator ReturnToSpawn()
     {
+        returning = true;
         enemyAI.TurnOffAttack();
 
         CharacterController controller = (CharacterController)currentEnemy.GetComponent(typeof(CharacterController));
@@ -77,10 +79,10 @@ public class EnemyRespawn : MonoBehaviour
         // Velocity is fixed at the start of the trip and not re-aimed each frame.
         Vector3 vel = currentEnemy.transform.TransformDirection(Vector3.forward * returnSpeed);
 
-        // Both x and z must be more than 1 unit off to keep walking, so the loop stops once either
-        // axis comes within 1 unit.
+        // The walk goes on while x or z is more than 1 unit off, so it stops once both axes are
+        // within 1 unit.
         while (Mathf.Abs(transform.position.x - currentEnemy.transform.position.x) > 1
-            && Mathf.Abs(transform.position.z - currentEnemy.transform.position.z) > 1)
+            || Mathf.Abs(transform.position.z - currentEnemy.transform.position.z) > 1)
         {
             characterController.SimpleMove(vel);
             yield return null;
@@ -100,6 +102,7 @@ public class EnemyRespawn : MonoBehaviour
             enemyAI.TurnOnAttack();
             controller.detectCollisions = true;
         }
+        returning = false;
     }
 
     public void OnDrawGizmos()
@@ -116,7 +119,7 @@ public class EnemyRespawn : MonoBehaviour
 
     public void enemyDead()
     {
-        // After a kill the next spawn waits 120 seconds; respawnWaitTime is not used.
-        spawnTimer = Time.time + 120;
+        // After a kill the next spawn waits respawnWaitTime seconds.
+        spawnTimer = Time.time + respawnWaitTime;
     }
 }

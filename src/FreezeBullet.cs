@@ -17,6 +17,7 @@ public class FreezeBullet : MonoBehaviour
 	public Vector3 shooterPos;
 	public Transform freezeBulletParticlePrefab;
 	float destroyTime = 0f;
+	bool splattered = false;
 	
 	public void Start()
 	{
@@ -84,6 +85,8 @@ public class FreezeBullet : MonoBehaviour
 
 	public IEnumerator CreateSplatter()
 	{
+		if (splattered) yield break;
+		splattered = true;
 		if (((bool)freezeBulletParticlePrefab))
 		{
 			var freezeBulletSplatter = (Transform)Instantiate(freezeBulletParticlePrefab,transform.position,transform.rotation);

@@ -325,8 +325,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The bundle must have finished downloading before assetBundle is read; on a platform outside
-    /// the listed ones sharedDownload stays unset.
+    /// The bundle must have finished downloading before assetBundle is read; platforms other than
+    /// the web players read it from the folder above their data folder.
     /// </summary>
     public IEnumerator LoadSharedObjects()
     {
@@ -339,7 +339,7 @@ public class GameController : MonoBehaviour
         {
             sharedDownload = new WWW("Shared.unity3d");
         }
-        else if (Application.platform == RuntimePlatform.OSXEditor)
+        else
         {
             sharedDownload = new WWW("file://" + Application.dataPath + "/../" + "Shared.unity3d");
         }
@@ -358,7 +358,7 @@ public class GameController : MonoBehaviour
         {
             flyDownload = new WWW("Zone0.unity3d");
         }
-        else if (Application.platform == RuntimePlatform.OSXEditor)
+        else
         {
             flyDownload = new WWW("file://" + Application.dataPath + "/../" + "Zone0.unity3d");
         }
@@ -400,13 +400,13 @@ public class GameController : MonoBehaviour
         var timeToLoad = Time.time + minTime;
 
         // Each zone is fetched only once per session; a WWW that is already stored is reused, so a
-        // later visit skips straight to the bundle swap.
+        // later visit skips straight to the bundle swap. A download that failed is fetched again.
         if (
-                (level == "Zone1" && zone1 == null) ||
-                (level == "Zone2" && zone2 == null) ||
-                (level == "Zone3" && zone3 == null) ||
-                (level == "Zone4" && zone4 == null) ||
-                (level == "Zone5" && zone5 == null)
+                (level == "Zone1" && (zone1 == null || zone1.error != null)) ||
+                (level == "Zone2" && (zone2 == null || zone2.error != null)) ||
+                (level == "Zone3" && (zone3 == null || zone3.error != null)) ||
+                (level == "Zone4" && (zone4 == null || zone4.error != null)) ||
+                (level == "Zone5" && (zone5 == null || zone5.error != null))
         )
         {
             isDownloading = true;
@@ -424,7 +424,7 @@ public class GameController : MonoBehaviour
             {
                 download = new WWW(url);
             }
-            else if (Application.platform == RuntimePlatform.OSXEditor)
+            else
             {
                 download = new WWW("file://" + Application.dataPath + "/../" + url);
             }

@@ -303,8 +303,8 @@ public class HUD : MonoBehaviour {
 		
 	public void closeWindows()
 	{
-		bool goOutsideON = false;
-		bool saveAndQuitON = false;
+		goOutsideON = false;
+		saveAndQuitON = false;
 	}
 	
 	/// <summary>
@@ -469,10 +469,12 @@ public class HUD : MonoBehaviour {
 		showHelpMenu = false;
 		Time.timeScale = 1.0f;
 		
-		// hardLocked is tested here but not cleared, unlike cancelSaveAndQuitWindow and the help
-		// toggle in OnGUI.
+		// hardLocked is cleared here, as in cancelSaveAndQuitWindow and the help toggle in OnGUI.
 		if(hardLocked)
+		{
+			hardLocked = false;
 			playerController.AddControl();			
+		}
 	}	
 	
 	// Open Window

@@ -7,8 +7,7 @@ public class HoneyBlingNPC : MonoBehaviour {
 	public bool blingOn = false;
 	
 	/// <summary>
-	/// Set only after the whole sequence finishes, so leaving the trigger midway lets the feeding
-	/// run again on the next entry.
+	/// Set only after the whole sequence finishes, which locks the reward out.
 	/// </summary>
 	private bool hasTalked = false;
 	
@@ -100,8 +99,7 @@ public class HoneyBlingNPC : MonoBehaviour {
 				yield return new WaitForSeconds(.5f);
 				
                 npcController.Eat();
-				// The check is on sound but the clip that plays is eatSound.
-				if(sound){
+				if(eatSound){
 					AudioSource.PlayClipAtPoint(eatSound, this.transform.position, soundVolume);
 				}
 				blingEmit.emit = false;
@@ -128,7 +126,8 @@ public class HoneyBlingNPC : MonoBehaviour {
 	}
 	
 	public void OnTriggerExit(Collider col){
-		// Clearing isTalking on exit is what allows a sequence that was cut short to start again.
+		// A running sequence keeps its controller and its guard until it has given control back.
+		if(isTalking && !hasTalked) return;
 		controller = null;
 		isTalking = false;
 	}

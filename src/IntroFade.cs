@@ -30,7 +30,8 @@ public class IntroFade : MonoBehaviour
 		c.a = tempf0 = a;
 		Color tempCol;
 		GUI.color = tempCol = c;
-		// A lower GUI.depth draws on top, so -1000 covers IntroMenu's GUI at -15 and 5.
+		// A lower GUI.depth draws on top, so -1000 covers IntroMenu's GUI at 5; the film is drawn
+		// just above it.
 		GUI.depth = drawDepth;
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeOutTexture);
 	}

@@ -263,7 +263,7 @@ public class IntroMenu : MonoBehaviour
 		// over help, and help wins over loading.
 		if (playing)
 		{
-			GUI.depth = -15;
+			GUI.depth = IntroFade.instance.drawDepth - 1;
 			GUI.DrawTexture(new Rect(width / 2 - 306, nativeVerticalResolution / 2 - 192, 612, 384), movieTexture);
 			if (GUI.Button(new Rect(width / 2 - dialogueImage.width / 4 - 5, nativeVerticalResolution - dialogueOffset.y - 170, 278, 45), "Skip Video"))
 			{

@@ -50,7 +50,7 @@ public class LevelLoadNPC : MonoBehaviour {
 		if(!controller){
 			controller = col.GetComponent(typeof(PlayerController)) as PlayerController;
 		}
-		if(controller != null){
+		if(controller != null && col.transform == controller.transform){
 			isTalking = true;
 			controller.RemoveControl();
 			

@@ -287,7 +287,7 @@ public class PlayerController : MonoBehaviour
         float time5 = time/2;
         float time2flag = time/2;
  
-        // This helper object is never destroyed here, so each pan leaves one in the scene.
+        // This helper object is destroyed when the pan ends.
         GameObject obj = new GameObject();
  
         obj.transform.position = this.originalPos;
@@ -317,6 +317,7 @@ public class PlayerController : MonoBehaviour
             
             yield return null;
         }
+        Destroy(obj);
     }
     
     public IEnumerator ResetCamera()

@@ -41,8 +41,9 @@ public class PlayerStatus : MonoBehaviour {
 		    AudioSource.PlayClipAtPoint(lowHealthSound, transform.position);
 		  HUD.instance.healthLow();	
 		}
-		// Any hit that leaves health at zero or below starts the death sequence.
-		if (health <= 0)
+		// The hit that takes health to zero or below starts the death sequence; later hits while
+		// it runs do not start another.
+		if (health <= 0 && health + damage > 0)
 			StartCoroutine(Die());
 	}
 	public void AddHealth (int powerUp) {

@@ -39,6 +39,7 @@ public class QuestColliderTrigger : MonoBehaviour
  
     public void OnTriggerStay(Collider col)
     {
+        if (col.transform != player) return;
         var derp  = GetComponent(typeof(Quest));
         // Fire1 confirms. SendMessage goes to every script on this GameObject; Quest starts an
         // inactive travel quest in CheckActivateForTravel.
@@ -51,6 +52,7 @@ public class QuestColliderTrigger : MonoBehaviour
  
     public void OnTriggerExit(Collider col)
     {
+        if (col.transform != player) return;
     	questCamera.active = false;
         this.enabled = false;
     }

@@ -33,7 +33,8 @@ public class QuestController : MonoBehaviour
 
     public IEnumerator OnTriggerEnter (Collider col)
     {
-        controller = (PlayerController)col.GetComponent(typeof(PlayerController));
+        if(!busy)
+        	controller = (PlayerController)col.GetComponent(typeof(PlayerController));
         if(controller != null && !busy)
         {
         	// Blocks re-entry until OnTriggerExit clears it three seconds after the player leaves.

@@ -30,18 +30,15 @@ public class StreamScene : MonoBehaviour
 		{
 			download = new WWW(url);
 		}
-		// Web players fetch the file relative to the page. The OSX editor reads it from the folder
-		// above Assets.
+		// Web players fetch the file relative to the page. Other platforms read it from the folder
+		// above their data folder.
 		if (Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXWebPlayer)
 		{
 			download = new WWW(url);
 		}
 		else
 		{
-			if (Application.platform == RuntimePlatform.OSXEditor)
-			{
-				download = new WWW("file://" + Application.dataPath + "/../" + url);
-			}
+			download = new WWW("file://" + Application.dataPath + "/../" + url);
 		}
 		yield return download;
 		assetBundle = download.assetBundle;

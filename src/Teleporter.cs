@@ -17,10 +17,12 @@ public class Teleporter : MonoBehaviour
 
     public static bool busy = false;
 
+    static Teleporter arrival;
+
     public System.Collections.IEnumerator OnTriggerEnter(Collider col)
     {
         // The flag is static, so only one pad across the scene can teleport at a time; it is
-        // cleared by OnTriggerExit on any pad.
+        // cleared when the player leaves the pad he arrived on (any pad once that one is gone).
         if (!Teleporter.busy)
         {
             Component playerStatus = col.GetComponent(typeof(PlayerStatus));
@@ -29,6 +31,7 @@ public class Teleporter : MonoBehaviour
                 // Set before moving the player, so that arriving inside the destination pad's
                 // trigger does not bounce the player straight back.
                 Teleporter.busy = true;
+                arrival = this.teleportDestination;
                 Transform player = GameObject.FindWithTag("Player").transform;
                 player.position = this.teleportDestination.transform.position;
                 Transform effect = (Transform)UnityEngine.Object.Instantiate(this.particleEffect, this.teleportDestination.transform.position, this.teleportDestination.transform.rotation);
@@ -49,7 +52,7 @@ public class Teleporter : MonoBehaviour
 
     public void OnTriggerExit(Collider col)
     {
-        busy = false;
+        if ((this == arrival || !arrival) && col.GetComponent(typeof(PlayerStatus))) busy = false;
     }
 
     public void Main()

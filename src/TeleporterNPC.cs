@@ -110,9 +110,9 @@ public class TeleporterNPC : MonoBehaviour {
 	            HUD.instance.openUnlockerWindow(questions[questionNum], this);
 			}
 			else{
-				// The int Random.Range excludes its upper bound, so the last question is never
-				// picked first; an empty array gives 0 and then fails on the index.
-				questionNum = Random.Range(0, questions.Length - 1);	
+				// The int Random.Range excludes its upper bound, so any question can be picked
+				// first; an empty array gives 0 and then fails on the index.
+				questionNum = Random.Range(0, questions.Length);	
 	            // The intro dialogue is only shown before the first question.
 	            HUD.instance.openUnlockerWindow(dialogue + "\n\n " + questions[questionNum], this);
 			}

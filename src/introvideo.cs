@@ -40,7 +40,7 @@ public class introvideo : MonoBehaviour
         }
         // Also fires after a pause or a stop, and would play the movie again as long as the object
         // lives.
-        if (this.movieTexture.isReadyToPlay && !this.movieTexture.isPlaying)
+        else if (this.movieTexture.isReadyToPlay && !this.movieTexture.isPlaying)
         {
             this.movieTexture.Play();
             this.audio.clip = this.movieTexture.audioClip;
@@ -55,8 +55,9 @@ public class introvideo : MonoBehaviour
         if (this.playing)
         {
             // The movie fills the real screen, while the button below uses virtual coordinates
-            // without a GUI matrix, so it is only centred when the screen height is 640.
+            // scaled so that 640 units fill the screen height.
             GUI.DrawTexture(new Rect((float)0, (float)0, (float)(UnityEngine.Screen.width), (float)(UnityEngine.Screen.height)), this.movieTexture);
+            GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(Screen.height / 640f, Screen.height / 640f, 1f));
             if (GUI.Button(new Rect(num1 / 2 - 139, this.nativeVerticalResolution / 2 - 70, (float)278, (float)30), "Skip")) UnityEngine.Object.Destroy(this.gameObject);
         }
     }

@@ -242,6 +242,14 @@ public class SmartEnemyAI : MonoBehaviour
 					// If the enemy is not close enough, we start to idle
 					if (!isFrozen)
 						animation.CrossFade("hoverfly");
+					else
+					{
+						yield return new WaitForSeconds (frozenTime);
+						if (honeyBlob) honeyBlob.active = false;
+						((Renderer)GetComponentInChildren(typeof(Renderer))).material.SetTexture("_MainTex", regTexture);
+						isFrozen = false;
+						animation.Stop ("licking");
+					}
 
 					yield return null;
 				}

@@ -88,12 +88,29 @@ public class CombatTests : World
 		Host.Wait(0.5f);
 		Assert.Empty(All<SmartEnemyAI>());
 
+		// Back in range for a moment during the walk home, then out again: one walk at one speed.
+		Buzz.position = new Vector3(0, 0, -12);
+		Host.Wait(1.5f);
+		Buzz.position = Vector3.zero;
+		Host.Step(5);
+		Buzz.position = new Vector3(0, 0, -12);
+		Host.Step();
+		Buzz.position = Vector3.zero;
+		Host.Step();
+		Transform walker = All<SmartEnemyAI>().Single().transform;
+		float from = walker.position.z;
+		Host.Wait(0.2f);
+		Assert.InRange(from - walker.position.z, 0.8f, 1.2f);
+		Host.Wait(1);
+		Assert.Empty(All<SmartEnemyAI>());
+
+		spawner.respawnWaitTime = 40;
 		Buzz.position = new Vector3(0, 0, -12);
 		Host.Wait(0.5f);
 		All<EnemyDamage>().Single().ApplyDamage(2);
-		Host.Wait(60);
+		Host.Wait(35);
 		Assert.Empty(All<SmartEnemyAI>());
-		Host.Wait(61);
+		Host.Wait(6);
 		Assert.Single(All<SmartEnemyAI>());
 	}
 
@@ -147,7 +164,7 @@ public class CombatTests : World
 		boss.startSound = new AudioClip("bossStart", 2);
 		boss.gemNum = 1;
 		boss.attackDistance = 8;
-		boss.throwSounds = new AudioClip[] { Scenes.Sound("bossThrow") };
+		boss.throwSounds = new AudioClip[0];
 		boss.gotHitSounds = new AudioClip[0];
 		return prefab;
 	}
@@ -186,6 +203,14 @@ public class CombatTests : World
 		Host.Wait(2.1f);
 		Assert.True(respawn.henchmen[0].active);
 
+		// Beside the boss, which has no throw sounds: it keeps throwing.
+		Buzz.position = new Vector3(15, 0, -6);
+		Host.Wait(4.5f);
+		Assert.True(Player.health < 6);
+		Assert.Empty(Host.Errors);
+		Player.health = 6;
+		Buzz.position = Vector3.zero;
+		Host.Wait(1);
 		for (int i = 0; i < 6; i++) Shoot("Fire1");
 		Assert.Equal(2, quest.amountComplete);
 		Assert.Equal(QuestStatus.RequirementsMet, quest.getQuestStatus());

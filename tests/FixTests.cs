@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,8 @@ public class FixTests : World
 		Host.Wait(0.5f);
 		Assert.Equal(5, Player.health);
 		Assert.Equal(0, Buzz.position.x, 2);
+		ParticleEmitter splash = Object.FindObjectsOfType(typeof(ParticleEmitter)).Cast<ParticleEmitter>().Single(e => e.name == "EnemySplat");
+		Assert.False(splash.emit);
 
 		Shoot(true);
 		Host.Wait(0.3f);
@@ -84,6 +87,12 @@ public class FixTests : World
 		Host.Wait(0.5f);
 
 		Walk("Vertical", 1, 1);
+		// Something else passes through the trigger while the feeding runs.
+		GameObject pebble = Scenes.Make("Pebble", feeder.transform.position);
+		pebble.AddComponent<SphereCollider>();
+		pebble.AddComponent<Rigidbody>().useGravity = false;
+		Host.Step(2);
+		pebble.transform.position = new Vector3(20, 0, 20);
 		Host.Wait(6);
 		Assert.Contains("bling", PlayerClips.played);
 		Assert.Contains("blingSound", Host.Sounds);

@@ -61,7 +61,9 @@ public class MenuTests : World
 		Assert.Equal("", WebPage.Cookies);
 
 		Host.Wait(2);
-		Assert.NotNull(Drawn("intro.ogv"));
+		// The film is drawn above the fade to black.
+		Drawn film = Drawn("intro.ogv");
+		Assert.DoesNotContain(Host.Drawn, d => d.Text == "introFadeTexture" && d.Depth < film.Depth);
 		Click("Skip Video");
 		Assert.NotNull(Drawn("help1"));
 		Assert.Contains("Zone1.unity3d", Host.Downloads);
@@ -148,13 +150,27 @@ public class MenuTests : World
 	}
 
 	[Fact]
-	public void J04_AMissingZoneFileShowsTheDownloadError()
+	public void J04_AMissingZoneFileShowsTheDownloadErrorAndIsFetchedAgainLater()
 	{
+		// In the editor the bundles sit in the folder above its data folder.
+		string page = Host.PageFolder;
+		Application.platform = RuntimePlatform.WindowsEditor;
+		Host.PageFolder = Path.Combine(page, "Assets");
 		StartIn("Zone1");
+		Host.Wait(1);
+		Assert.NotNull(GameController.instance.zone0.assetBundle);
+		Assert.Contains(Host.Downloads, d => d.StartsWith("file://") && d.EndsWith("/../Shared.unity3d"));
+
 		Host.PageFolder = Path.GetTempPath();
 		GameController.instance.StartDownload("Zone3", 0);
 		Host.Step();
 		Assert.Contains(Host.Drawn, d => d.Text != null && d.Text.StartsWith("Couldn't open file"));
+		Host.Wait(2);
+		Host.PageFolder = Path.Combine(page, "Assets");
+		GameController.instance.StartDownload("Zone3", 0);
+		Host.Wait(2);
+		Assert.Equal(2, Host.Downloads.Count(d => d.EndsWith("Zone3.unity3d")));
+		Assert.Null(GameController.instance.zone3.error);
 	}
 
 	[Fact]
@@ -297,6 +313,14 @@ public class MenuTests : World
 		Assert.Null(Drawn("helpImage"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Controller.IsControllable());
+
+		// Help opened and closed during a conversation leaves the conversation's hold on control.
+		Walk("Vertical", 1, 2);
+		Host.Wait(1);
+		Assert.False(Controller.IsControllable());
+		Click("invisibleButton");
+		Click("invisibleButton");
+		Assert.False(Controller.IsControllable());
 	}
 
 	[Fact]

@@ -139,13 +139,22 @@ public class PlayerTests : World
 		Bullet fast = (Bullet)Object.Instantiate(Find<PlayerAttack>("Buzz").bullet, new Vector3(5, 2, 0), Quaternion.identity);
 		fast.shooterPos = fast.transform.position;
 		fast.rigidbody.velocity = new Vector3(4, 0, 0);
+		FreezeBullet freeze = (FreezeBullet)Object.Instantiate(Find<PlayerAttack>("Buzz").freezeBullet, new Vector3(-5, 2, 0), Quaternion.identity);
+		freeze.shooterPos = freeze.transform.position;
+		freeze.rigidbody.velocity = new Vector3(-4, 0, 0);
 		Host.Wait(2.4f);
 		Assert.True(fast);
 		Host.Wait(0.2f);
 		Assert.False(fast);
+		Assert.False(freeze);
 		Assert.True(slow);
 		Host.Wait(3);
 		Assert.False(slow);
+		// One splash a bullet, and each has stopped emitting.
+		ParticleEmitter[] splashes = Object.FindObjectsOfType(typeof(ParticleEmitter)).Cast<ParticleEmitter>().ToArray();
+		Assert.Equal(2, splashes.Count(e => e.name == "WandSplat"));
+		Assert.Equal(1, splashes.Count(e => e.name == "FreezeSplat"));
+		Assert.DoesNotContain(splashes, e => e.emit);
 	}
 
 	[Fact]
@@ -176,12 +185,14 @@ public class PlayerTests : World
 		Host.Step();
 		Assert.False(Controller.IsControllable());
 		Assert.Contains("defeat", PlayerClips.played);
+		// A hit during the defeat starts no second death.
+		Player.ApplyDamage(1);
 		Host.Wait(5);
 		Assert.Equal(6, Player.health);
 		Assert.Equal(place.z, Buzz.position.z, 2);
 		Assert.True(Controller.IsControllable());
 		Assert.Null(GameObject.Find("Sparkles"));
-		Assert.Contains(WebPage.Calls, c => c.StartsWith("siteTracking(Died, Zone1_Quest0_Died"));
+		Assert.Single(WebPage.Calls, c => c.StartsWith("siteTracking(Died, Zone1_Quest0_Died"));
 	}
 
 	[Fact]

@@ -103,6 +103,15 @@ public class WorldTests : World
 		Assert.Contains("Zone3.unity3d", Host.Downloads);
 		Host.Wait(0.5f);
 		Assert.Equal("Zone3", Host.LoadedLevel);
+
+		// The editor reads the bundle from the folder above its data folder.
+		Application.platform = RuntimePlatform.WindowsEditor;
+		Host.PageFolder = System.IO.Path.Combine(Host.PageFolder, "Assets");
+		stream = Scenes.Make("Stream", Vector3.zero).AddComponent<StreamScene>();
+		Host.Step();
+		stream.StartCoroutine(stream.StartDownload("Zone4"));
+		Host.Wait(0.7f);
+		Assert.Equal("Zone4", Host.LoadedLevel);
 	}
 
 	[Fact]

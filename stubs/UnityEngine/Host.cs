@@ -16,6 +16,8 @@ namespace UnityEngine
 		public string Text;
 		public string Style;
 		public float Alpha;
+		// The drawing script's GUI.depth at the end of its OnGUI; lower draws on top.
+		public int Depth;
 
 		public override string ToString()
 		{
@@ -160,7 +162,9 @@ namespace UnityEngine
 			{
 				if (!mb.started || !mb.enabled || !Live(mb)) continue;
 				GUI.ResetState();
+				int first = drawing.Count;
 				Call(mb, "OnGUI", null, false);
+				for (int i = first; i < drawing.Count; i++) drawing[i].Depth = GUI.depth;
 			}
 			Drawn = drawing;
 			EndOfFrame();
