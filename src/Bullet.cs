@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Bullet : MonoBehaviour
@@ -52,7 +49,7 @@ public class Bullet : MonoBehaviour
 		Component bossDestructibleObject = contact.otherCollider.GetComponent(typeof(BossDestructibleDamage));
 		Component othobject = contact.otherCollider.GetComponent(typeof(FinalBossDestructableDamage));
 		Component playerObject = contact.otherCollider.GetComponent(typeof(PlayerController));
-		if (!RuntimeServices.EqualityOperator(damageObject, null))
+		if (damageObject != null)
 		{
 			StartCoroutine(CreateSplatter());
 			// Destroy takes effect at the end of the frame, so this message still reaches the
@@ -61,14 +58,14 @@ public class Bullet : MonoBehaviour
 		}
 		else
 		{
-			if (!RuntimeServices.EqualityOperator(bossDestructibleObject, null))
+			if (bossDestructibleObject != null)
 			{
 				StartCoroutine(CreateSplatter());
 				bossDestructibleObject.SendMessage("ApplyDamage", bulletDamage);
 			}
 			else
 			{
-				if (!RuntimeServices.EqualityOperator(othobject, null))
+				if (othobject != null)
 				{
 					StartCoroutine(CreateSplatter());
 					othobject.SendMessage("ApplyDamage", bulletDamage);
@@ -77,7 +74,7 @@ public class Bullet : MonoBehaviour
 				{
 					// Hits on the player, on terrain or on layer 13 leave the bullet flying. Any
 					// other hit ends it with no damage.
-					if (!RuntimeServices.ToBool(playerObject) && (!(col is TerrainCollider)) && (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(RuntimeServices.GetProperty(col, "gameObject"), "layer"), 13)))
+					if (!playerObject && (!(col is TerrainCollider)) && col.gameObject.layer != 13)
 					{
 						StartCoroutine(CreateSplatter());
 					}
@@ -101,13 +98,13 @@ public class Bullet : MonoBehaviour
 		if (((bool)splatParticleEffect))
 		{
 			var bulletSplatter = (Transform)Instantiate(splatParticleEffect,transform.position,transform.rotation);
-			var splatterEmitter = bulletSplatter.GetComponent(typeof(ParticleEmitter));
+			ParticleEmitter splatterEmitter = (ParticleEmitter)bulletSplatter.GetComponent(typeof(ParticleEmitter));
 			// Every splash particle lives exactly 2 seconds.
-			RuntimeServices.SetProperty(splatterEmitter, "minEnergy", 2);
-			RuntimeServices.SetProperty(splatterEmitter, "maxEnergy", 2);
-			RuntimeServices.SetProperty(splatterEmitter, "emit", true);
+			splatterEmitter.minEnergy = 2;
+			splatterEmitter.maxEnergy = 2;
+			splatterEmitter.emit = true;
 			yield return 2;
-			RuntimeServices.SetProperty(splatterEmitter, "emit", false);
+			splatterEmitter.emit = false;
 		}
 		Destroy(this.gameObject);
 		yield break;

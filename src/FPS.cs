@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 [RequireComponent(typeof(GUIText))]
@@ -33,7 +32,7 @@ public class FPS : MonoBehaviour
         if(!(timeleft > 0.0f))
         {
             // Mean of the per-frame rates over the interval, shown to two decimals.
-            guiText.text = RuntimeServices.op_Addition(string.Empty, (accum/frames).ToString("f2"));
+            guiText.text = (accum/frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0;
             frames = 0;

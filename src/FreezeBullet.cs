@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class FreezeBullet : MonoBehaviour
@@ -51,14 +48,14 @@ public class FreezeBullet : MonoBehaviour
 		// Only EnemyDamage and BossAI get ApplyFreeze. EnemyDamage goes first if both are present.
 		Component bossObject = contact.otherCollider.GetComponent(typeof(BossAI));
 		Component playerObject = contact.otherCollider.GetComponent(typeof(PlayerController));
-		if (!RuntimeServices.EqualityOperator(damageObject, null))
+		if (damageObject != null)
 		{
 			StartCoroutine(CreateSplatter());
 			damageObject.SendMessage("ApplyFreeze", freezeTime);
 		}
 		else
 		{
-			if (!RuntimeServices.EqualityOperator(bossObject, null))
+			if (bossObject != null)
 			{
 				StartCoroutine(CreateSplatter());
 				bossObject.SendMessage("ApplyFreeze", freezeTime);
@@ -67,7 +64,7 @@ public class FreezeBullet : MonoBehaviour
 			{
 				// Hits on the player, on terrain or on layer 13 are ignored. Other hits end the
 				// bullet without freezing.
-				if (!RuntimeServices.ToBool(playerObject) && (!(col is TerrainCollider)) && (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(RuntimeServices.GetProperty(col, "gameObject"), "layer"), 13)))
+				if (!playerObject && (!(col is TerrainCollider)) && col.gameObject.layer != 13)
 				{
 					StartCoroutine(CreateSplatter());
 				}
@@ -90,13 +87,13 @@ public class FreezeBullet : MonoBehaviour
 		if (((bool)freezeBulletParticlePrefab))
 		{
 			var freezeBulletSplatter = (Transform)Instantiate(freezeBulletParticlePrefab,transform.position,transform.rotation);
-			var splatterEmitter = freezeBulletSplatter.GetComponent(typeof(ParticleEmitter));
+			ParticleEmitter splatterEmitter = (ParticleEmitter)freezeBulletSplatter.GetComponent(typeof(ParticleEmitter));
 			// Splash particles last as long as the freeze, 1 second by default.
-			RuntimeServices.SetProperty(splatterEmitter, "minEnergy", freezeTime);
-			RuntimeServices.SetProperty(splatterEmitter, "maxEnergy", freezeTime);
-			RuntimeServices.SetProperty(splatterEmitter, "emit", true);
+			splatterEmitter.minEnergy = freezeTime;
+			splatterEmitter.maxEnergy = freezeTime;
+			splatterEmitter.emit = true;
 			yield return freezeTime;
-			RuntimeServices.SetProperty(splatterEmitter, "emit", false);
+			splatterEmitter.emit = false;
 		}
 		Destroy(this.gameObject);
 		yield break;

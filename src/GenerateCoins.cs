@@ -27,7 +27,7 @@ public class GenerateCoins : MonoBehaviour
     {
         // Positions are taken relative to the first GenerateCoins found in the scene. With one
         // spawner, that is this object.
-        Transform mainCamera = (Transform)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetProperty(FindObjectOfType(typeof(GenerateCoins)), "transform"), typeof(Transform));
+        Transform mainCamera = ((GenerateCoins)FindObjectOfType(typeof(GenerateCoins))).transform;
         currentPosition = mainCamera.TransformPoint(0, 0, distance);
         // startPosition is two units higher than the first spawn point and is the centre of the x
         // bounds.

@@ -1,7 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -37,9 +34,9 @@ public class Jumppad : MonoBehaviour
    /// </summary>
    public virtual void Reset()
    {
-      if (RuntimeServices.EqualityOperator(collider, null))
+      if (collider == null)
       gameObject.AddComponent(typeof(BoxCollider));
-      RuntimeServices.SetProperty(collider, "isTrigger", true);
+      collider.isTrigger = true;
    }
    
    public virtual void Main()

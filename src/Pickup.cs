@@ -1,7 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -83,9 +80,9 @@ public class Pickup : MonoBehaviour
    
    public virtual void Reset()
    {
-      if (RuntimeServices.EqualityOperator(collider, null))
+      if (collider == null)
       gameObject.AddComponent(typeof(BoxCollider));
-      RuntimeServices.SetProperty(collider, "isTrigger", true);
+      collider.isTrigger = true;
    }
    
    public virtual void Main()

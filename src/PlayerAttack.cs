@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 [RequireComponent(typeof(AudioSource))]
@@ -56,7 +55,7 @@ public class PlayerAttack : MonoBehaviour
         animation["shootB"].speed = this.wandSpeed;
         
         // Reads nearCamera by name at run time; the result is only used as a presence check.
-        this.nearCamera = (Transform)RuntimeServices.Coerce(RuntimeServices.GetProperty(this.transform.GetComponent(typeof(PlayerController)), "nearCamera"), typeof(Transform));
+        this.nearCamera = ((PlayerController)this.transform.GetComponent(typeof(PlayerController))).nearCamera;
                         
         if(this.nearCamera)
             this.orbitCam = (OrbitCamera)this.GetComponentInChildren(typeof(OrbitCamera));

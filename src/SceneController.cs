@@ -1,7 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -38,14 +35,14 @@ public class SceneController : MonoBehaviour
       }
       else
       {
-         object component = GetComponent(typeof(PlayerStatus));
-         if (!RuntimeServices.ToBool(component))
+         Component component = GetComponent(typeof(PlayerStatus));
+         if (!component)
          {
-            playerStatus = (PlayerStatus) RuntimeServices.Coerce(((GameObject) GameObject.Find("Buzz")).GetComponent(typeof(PlayerStatus)), typeof(PlayerStatus));
+            playerStatus = (PlayerStatus) GameObject.Find("Buzz").GetComponent(typeof(PlayerStatus));
          }
          else
          {
-            playerStatus = (PlayerStatus) RuntimeServices.Coerce(component, typeof(PlayerStatus));
+            playerStatus = (PlayerStatus) component;
          }
       }
       HUD hUD;
@@ -60,7 +57,7 @@ public class SceneController : MonoBehaviour
       GameController.instance.loading = false;
       if (GameController.instance.loadGame)
       {
-         Debug.Log(RuntimeServices.op_Addition("Current Quest ID is: ", GameController.instance.currentQuestId));
+         Debug.Log("Current Quest ID is: " + GameController.instance.currentQuestId);
          // A null ID or "0" means no quest is in progress, so the player is not repositioned.
          if (GameController.instance.currentQuestId != null && GameController.instance.currentQuestId != "0")
          {
@@ -97,7 +94,7 @@ public class SceneController : MonoBehaviour
             Quest quest = (Quest) items[i];
             if (quest.questID == id)
             {
-               theQuest = (Quest) RuntimeServices.Coerce(items[i], typeof(Quest));
+               theQuest = quest;
             }
             if (int.Parse(quest.questID) < int.Parse(id))
             {

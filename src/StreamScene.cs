@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using UnityScript.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -55,7 +54,7 @@ public class StreamScene : MonoBehaviour
 			if (download.error == null)
 			{
 				// The fraction 0..1 is shown as a percentage, so 0.5 gives 50.
-				int progress = UnityBuiltins.parseInt(download.progress * 100);
+				int progress = (int)(download.progress * 100);
 				Debug.Log("Progress: " + progress);
 				GUILayout.Label(progress + "%", new GUILayoutOption[] {});
 				GUI.HorizontalSlider(new Rect(25, 25, 100, 30), progress, 0f, 100f);

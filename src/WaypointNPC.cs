@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 /// <summary>
@@ -35,7 +33,7 @@ public class WaypointNPC : MonoBehaviour
 			BuildWaypointsArray();
 			if (myWaypoints.length > 0)
 			{
-				currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[0], typeof(Transform))));
+				currentWaypoint = (Transform)myWaypoints[0];
 			}
 			yield return new WaitForSeconds(0.5f);
 			isMoving = true;
@@ -53,11 +51,11 @@ public class WaypointNPC : MonoBehaviour
 	/// </summary>
 	public Transform GetNextWayPoint()
 	{
-		if (RuntimeServices.EqualityOperator(arrayId, 0))
+		if (arrayId == 0)
 		{
 			arrayId++;
 			forward = true;
-			currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[arrayId], typeof(Transform))));
+			currentWaypoint = (Transform)myWaypoints[arrayId];
 			return currentWaypoint;
 		}
 		if (forward)
@@ -66,12 +64,12 @@ public class WaypointNPC : MonoBehaviour
 			{
 				forward = false;
 				arrayId--;
-				currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[arrayId], typeof(Transform))));
+				currentWaypoint = (Transform)myWaypoints[arrayId];
 			}
 			else
 			{
 				arrayId++;
-				currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[arrayId], typeof(Transform))));
+				currentWaypoint = (Transform)myWaypoints[arrayId];
 			}
 		}
 		else
@@ -80,12 +78,12 @@ public class WaypointNPC : MonoBehaviour
 			{
 				arrayId = 0;
 				forward = true;
-				currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[arrayId], typeof(Transform))));
+				currentWaypoint = (Transform)myWaypoints[arrayId];
 			}
 			else
 			{
 				arrayId--;
-				currentWaypoint = ((Transform)(RuntimeServices.Coerce(myWaypoints[arrayId], typeof(Transform))));
+				currentWaypoint = (Transform)myWaypoints[arrayId];
 			}
 		}
 		return currentWaypoint;
@@ -128,7 +126,7 @@ public class WaypointNPC : MonoBehaviour
 		{
 			// A walkTime of zero means no walk is in progress. Setting it to 2 before MoveForward
 			// starts stops this loop from starting a second walk during the turn.
-			if (RuntimeServices.EqualityOperator(walkTime, 0f))
+			if (walkTime == 0f)
 			{
 				walkTime = 2.0f;
 				StartCoroutine(MoveForward());

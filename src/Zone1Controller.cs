@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 [RequireComponent(typeof(AudioSource))]
@@ -138,16 +136,15 @@ public class Zone1Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// The id must be a valid index into gems; a negative id counts from the end, as
-    /// NormalizeArrayIndex allows.
+    /// The id must be a valid index into gems; a negative id counts from the end.
     /// </summary>
     public System.Collections.IEnumerator activateGem(int id)
     {
         if (this.gemSound) AudioSource.PlayClipAtPoint(this.gemSound, this.transform.position);
-        int index = RuntimeServices.NormalizeArrayIndex(this.gems, id);
+        int index = id < 0 ? id + this.gems.Length : id;
         Transform effect = (Transform)UnityEngine.Object.Instantiate(this.gemParticleEffect, this.gems[index].transform.position, this.gems[index].transform.rotation);
         yield return new WaitForSeconds((float)1);
-        index = RuntimeServices.NormalizeArrayIndex(this.gems, id);
+        index = id < 0 ? id + this.gems.Length : id;
         this.gems[index].active = true;
         UnityEngine.Object.Destroy(effect.gameObject);
     }
@@ -196,7 +193,7 @@ public class Zone1Controller : MonoBehaviour
             GameController.instance.SendWebTrend("OutroCompleted");
             this.playing = false;
             this.done = true;
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController)), "CameraOn", new object[0], typeof(MonoBehaviour));
+            ((PlayerController)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController))).CameraOn();
             if (this.sounds) this.sounds.SetActiveRecursively(true);
             HUD.instance.openWinWindow("BUZZ OUR HERO!", "You saved the day BUZZ!\nYou also collected: " + GameController.instance.money.ToString() + " Honey Money!\nWe award you the title: \n" + this.WinTitle());
             Fade.instance.adjVolume = true;
@@ -216,7 +213,7 @@ public class Zone1Controller : MonoBehaviour
             // One second lets the fade-out finish before the camera is turned off and the video
             // shown.
             yield return new WaitForSeconds((float)1);
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController)), "CameraOff", new object[0], typeof(MonoBehaviour));
+            ((PlayerController)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController))).CameraOff();
             this.DeactivateBoss();
             if (this.sounds) this.sounds.SetActiveRecursively(false);
             Fade.instance.adjVolume = false;
@@ -266,11 +263,11 @@ public class Zone1Controller : MonoBehaviour
                 this.movieTexture.Stop();
                 this.audio.Stop();
                 this.done = true;
-                UnityScript.Lang.UnityRuntimeServices.Invoke(GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController)), "CameraOn", new object[0], typeof(MonoBehaviour));
+                ((PlayerController)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController))).CameraOn();
                 if (this.sounds) this.sounds.SetActiveRecursively(true);
                 // Skipping ends the same way as natural completion, but fadeIn is called without
                 // the backdrop texture.
-                HUD.instance.openWinWindow("BUZZ OUR HERO!", Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("You saved the day BUZZ!\nYou also collected: ", GameController.instance.money.ToString()), " Honey Money!\nWe award you the title of "), this.WinTitle()), "!"));
+                HUD.instance.openWinWindow("BUZZ OUR HERO!", "You saved the day BUZZ!\nYou also collected: " + GameController.instance.money.ToString() + " Honey Money!\nWe award you the title of " + this.WinTitle() + "!");
                 Fade.instance.adjVolume = true;
                 Fade.instance.fadeIn();
             }

@@ -73,7 +73,7 @@ public class FlyingController : MonoBehaviour {
         float smooth = speedSmoothing * Time.deltaTime;
         // Diagonal input has length about 1.41 and is capped at 1 here. moveSpeed only feeds
         // GetSpeed.
-        float tempLength = Mathf.Min((float)Boo.Lang.Runtime.RuntimeServices.GetProperty(targetDirection, "magnitude"), 1);
+        float tempLength = Mathf.Min(((Vector3)targetDirection).magnitude, 1);
         moveSpeed = Mathf.Lerp(moveSpeed, tempLength, smooth);
     }
     
@@ -82,7 +82,7 @@ public class FlyingController : MonoBehaviour {
 		UpdateSmoothedMovementDirection();
 		// Full input moves 15 units per second. The direction is not capped, so diagonal input
 		// moves about 21.2 units per second.
-		targetDirection = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator ("op_Multiply", targetDirection, Time.deltaTime * 15);
+		targetDirection = (Vector3)targetDirection * (Time.deltaTime * 15);
 			
 		var cc = (CharacterController)this.GetComponent(typeof(CharacterController));
 		// Move applies no gravity, which keeps the player airborne.
