@@ -43,8 +43,8 @@ public class Bullet : MonoBehaviour
 	{
 		// Only the first contact is checked. Damage goes to the first match in this order:
 		// EnemyDamage, BossDestructibleDamage, FinalBossDestructableDamage.
-		ContactPoint contact = (ContactPoint) collision.contacts[0];
-		Collider col = (Collider)contact.otherCollider;
+		ContactPoint contact = collision.contacts[0];
+		Collider col = contact.otherCollider;
 		Component damageObject = contact.otherCollider.GetComponent(typeof(EnemyDamage));
 		Component bossDestructibleObject = contact.otherCollider.GetComponent(typeof(BossDestructibleDamage));
 		Component othobject = contact.otherCollider.GetComponent(typeof(FinalBossDestructableDamage));
@@ -95,7 +95,7 @@ public class Bullet : MonoBehaviour
 	{
 		if (splattered) yield break;
 		splattered = true;
-		if (((bool)splatParticleEffect))
+		if (splatParticleEffect)
 		{
 			var bulletSplatter = (Transform)Instantiate(splatParticleEffect,transform.position,transform.rotation);
 			ParticleEmitter splatterEmitter = (ParticleEmitter)bulletSplatter.GetComponent(typeof(ParticleEmitter));

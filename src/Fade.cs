@@ -28,8 +28,8 @@ public class Fade : MonoBehaviour
 	{
 		// Scale GUI so 640 units always span the screen height, whatever the resolution.
 		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, 
-			new Vector3(((float)Screen.height)/640f, 
-							((float)Screen.height)/640f, 1));
+			new Vector3(Screen.height/640f, 
+							Screen.height/640f, 1));
 
 		// Needs an object tagged "Player" in the scene; without one, this line throws.
 		if (!listener)

@@ -42,8 +42,8 @@ public class FreezeBullet : MonoBehaviour
 	public void OnCollisionEnter(Collision collision)
 	{
 		// Only the first contact is checked.
-		ContactPoint contact = (ContactPoint) collision.contacts[0];
-		Collider col = (Collider)contact.otherCollider;
+		ContactPoint contact = collision.contacts[0];
+		Collider col = contact.otherCollider;
 		Component damageObject = contact.otherCollider.GetComponent(typeof(EnemyDamage));
 		// Only EnemyDamage and BossAI get ApplyFreeze. EnemyDamage goes first if both are present.
 		Component bossObject = contact.otherCollider.GetComponent(typeof(BossAI));
@@ -84,7 +84,7 @@ public class FreezeBullet : MonoBehaviour
 	{
 		if (splattered) yield break;
 		splattered = true;
-		if (((bool)freezeBulletParticlePrefab))
+		if (freezeBulletParticlePrefab)
 		{
 			var freezeBulletSplatter = (Transform)Instantiate(freezeBulletParticlePrefab,transform.position,transform.rotation);
 			ParticleEmitter splatterEmitter = (ParticleEmitter)freezeBulletSplatter.GetComponent(typeof(ParticleEmitter));

@@ -23,7 +23,7 @@ public class Jumppad : MonoBehaviour
       if (thirdPersonController != null)
       {
          // The sound is optional and plays only when an AudioSource is attached.
-         if (((bool) (audio)))audio.Play();
+         if (audio)audio.Play();
          thirdPersonController.SuperJump(jumpHeight);
       }
    }

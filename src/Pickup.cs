@@ -36,7 +36,7 @@ public class Pickup : MonoBehaviour
       if (playerStatus == null)
       return;
       // While an enabled DroppableMover is still moving this pickup, it cannot be collected.
-      if (((bool) ((UnityEngine.Object) mover)) && mover.enabled)
+      if (mover && mover.enabled)
       return;
       // Blocks a second collection before the delayed Destroy removes the object.
       if (used)
@@ -64,8 +64,8 @@ public class Pickup : MonoBehaviour
       // Set before playing effects, because the object can stay alive for the length of the clip
       // and keep receiving triggers.
       used = true;
-      if (((bool) ((UnityEngine.Object) sound)))AudioSource.PlayClipAtPoint(sound, transform.position, soundVolume);
-      if (((bool) ((UnityEngine.Object) animation)) && ((bool) ((UnityEngine.Object) animation.clip)))
+      if (sound)AudioSource.PlayClipAtPoint(sound, transform.position, soundVolume);
+      if (animation && animation.clip)
       {
          animation.Play();
          // Destruction waits for the clip's length so the collect animation finishes, for example

@@ -29,7 +29,7 @@ public class SceneController : MonoBehaviour
       quests = UnityEngine.Object.FindObjectsOfType(typeof(Quest));
       // Lookup order for the player status: the static instance, then a component on this object,
       // then the object named "Buzz".
-      if (((bool) ((UnityEngine.Object) PlayerStatus.instance)))
+      if (PlayerStatus.instance)
       {
          playerStatus = PlayerStatus.instance;
       }
@@ -46,7 +46,7 @@ public class SceneController : MonoBehaviour
          }
       }
       HUD hUD;
-      if (((bool) ((UnityEngine.Object) HUD.instance)))
+      if (HUD.instance)
       {
          hUD = HUD.instance;
       }

@@ -38,7 +38,7 @@ public class Teleporter : MonoBehaviour
                 if (this.showSecretZone) HUD.instance.foundSecretZone();
                 // The effect lives one second and is then destroyed, even if the player has
                 // already left the pad.
-                yield return new WaitForSeconds((float)1);
+                yield return new WaitForSeconds(1);
                 UnityEngine.Object.Destroy(effect.gameObject);
             }
         }

@@ -37,7 +37,7 @@ public class Zone1Controller : MonoBehaviour
 
     public Texture2D dialogueImage;
 
-    public Vector2 dialogueOffset = new Vector2((float)0, (float)0);
+    public Vector2 dialogueOffset = new Vector2(0, 0);
 
     public float nativeVerticalResolution = 640f;
 
@@ -143,7 +143,7 @@ public class Zone1Controller : MonoBehaviour
         if (this.gemSound) AudioSource.PlayClipAtPoint(this.gemSound, this.transform.position);
         int index = id < 0 ? id + this.gems.Length : id;
         Transform effect = (Transform)UnityEngine.Object.Instantiate(this.gemParticleEffect, this.gems[index].transform.position, this.gems[index].transform.rotation);
-        yield return new WaitForSeconds((float)1);
+        yield return new WaitForSeconds(1);
         index = id < 0 ? id + this.gems.Length : id;
         this.gems[index].active = true;
         UnityEngine.Object.Destroy(effect.gameObject);
@@ -167,7 +167,7 @@ public class Zone1Controller : MonoBehaviour
     {
         this.maddy.SendMessage("Die");
         this.beebot.SendMessage("Die");
-        yield return new WaitForSeconds((float)1);
+        yield return new WaitForSeconds(1);
         // Null entries are skipped, so baddies that were already removed are simply dropped from
         // the list.
         while (this.baddies.length > 0)
@@ -175,7 +175,7 @@ public class Zone1Controller : MonoBehaviour
             object baddy = this.baddies.pop();
             if (baddy != null) UnityEngine.Object.Destroy((UnityEngine.Object)baddy);
         }
-        yield return new WaitForSeconds((float)3);
+        yield return new WaitForSeconds(3);
         GameController.instance.SendWebTrend("GameComplete");
         this.buzz.RemoveControl();
         // The outro movie is loaded by relative path and must be ready before PlayVideo shows it.
@@ -212,13 +212,13 @@ public class Zone1Controller : MonoBehaviour
             Fade.instance.fadeOut(this.videoBack);
             // One second lets the fade-out finish before the camera is turned off and the video
             // shown.
-            yield return new WaitForSeconds((float)1);
+            yield return new WaitForSeconds(1);
             ((PlayerController)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(PlayerController))).CameraOff();
             this.DeactivateBoss();
             if (this.sounds) this.sounds.SetActiveRecursively(false);
             Fade.instance.adjVolume = false;
             // Volume is forced to full because fading is switched off for the video's sound.
-            AudioListener.volume = (float)1;
+            AudioListener.volume = 1;
             // The movie's sound is played through this object's required AudioSource, started at
             // the same time as the picture.
             this.audio.clip = this.movieTexture.audioClip;
@@ -247,16 +247,16 @@ public class Zone1Controller : MonoBehaviour
         GUI.depth = -2000;
         // Width of the screen in virtual units at the fixed virtual height; for example, 1280x720
         // with a 640 height gives about 1137.8.
-        float num1 = this.nativeVerticalResolution / (float)(UnityEngine.Screen.height) * (float)(UnityEngine.Screen.width);
+        float num1 = this.nativeVerticalResolution / Screen.height * Screen.width;
         // Scales all GUI rectangles so that nativeVerticalResolution units fill the screen height.
-        GUI.matrix = Matrix4x4.TRS(new Vector3((float)0, (float)0, (float)0), Quaternion.identity, new Vector3((float)(UnityEngine.Screen.height) / this.nativeVerticalResolution, (float)(UnityEngine.Screen.height) / this.nativeVerticalResolution, (float)1));
+        GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(Screen.height / this.nativeVerticalResolution, Screen.height / this.nativeVerticalResolution, 1));
         if (this.playing)
         {
             // A 612x384 frame centred in virtual space.
-            GUI.DrawTexture(new Rect(num1 / 2 - 306, this.nativeVerticalResolution / 2 - 192, (float)612, (float)384), this.movieTexture);
+            GUI.DrawTexture(new Rect(num1 / 2 - 306, this.nativeVerticalResolution / 2 - 192, 612, 384), this.movieTexture);
             // The button's position depends on dialogueImage, so it must be assigned even though
             // no image is drawn.
-            if (GUI.Button(new Rect(num1 / 2 - this.dialogueImage.width / 4 - 5, this.nativeVerticalResolution - this.dialogueOffset.y - 170, (float)278, (float)45), "Skip Video"))
+            if (GUI.Button(new Rect(num1 / 2 - this.dialogueImage.width / 4 - 5, this.nativeVerticalResolution - this.dialogueOffset.y - 170, 278, 45), "Skip Video"))
             {
                 GameController.instance.SendWebTrend("OutroSkipped");
                 this.playing = false;

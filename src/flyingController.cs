@@ -94,7 +94,7 @@ public class FlyingController : MonoBehaviour {
         if (hit.moveDirection.y > 0.01f)
             return;
 
-        Vector3 pushDirection = (Vector3)hit.normal;
+        Vector3 pushDirection = hit.normal;
        
     }
     
