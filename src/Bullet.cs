@@ -47,7 +47,7 @@ public class Bullet : MonoBehaviour
 		Collider col = contact.otherCollider;
 		Component damageObject = contact.otherCollider.GetComponent(typeof(EnemyDamage));
 		Component bossDestructibleObject = contact.otherCollider.GetComponent(typeof(BossDestructibleDamage));
-		Component othobject = contact.otherCollider.GetComponent(typeof(FinalBossDestructableDamage));
+		Component finalBossDestructibleObject = contact.otherCollider.GetComponent(typeof(FinalBossDestructableDamage));
 		Component playerObject = contact.otherCollider.GetComponent(typeof(PlayerController));
 		if (damageObject != null)
 		{
@@ -65,10 +65,10 @@ public class Bullet : MonoBehaviour
 			}
 			else
 			{
-				if (othobject != null)
+				if (finalBossDestructibleObject != null)
 				{
 					StartCoroutine(CreateSplatter());
-					othobject.SendMessage("ApplyDamage", bulletDamage);
+					finalBossDestructibleObject.SendMessage("ApplyDamage", bulletDamage);
 				}
 				else
 				{

@@ -19,12 +19,12 @@ public class Jumppad : MonoBehaviour
    /// </summary>
    public virtual void OnTriggerEnter(Collider col)
    {
-      PlayerController thirdPersonController = (PlayerController) col.GetComponent(typeof(PlayerController));
-      if (thirdPersonController != null)
+      PlayerController playerController = (PlayerController) col.GetComponent(typeof(PlayerController));
+      if (playerController != null)
       {
          // The sound is optional and plays only when an AudioSource is attached.
          if (audio)audio.Play();
-         thirdPersonController.SuperJump(jumpHeight);
+         playerController.SuperJump(jumpHeight);
       }
    }
    

@@ -283,32 +283,32 @@ public class PlayerController : MonoBehaviour
         this.originalPos = this.nearCamera.position;
         this.originalRot = this.nearCamera.rotation;
         
-        float time2 = time;
-        float time5 = time/2;
-        float time2flag = time/2;
+        float totalTime = time;
+        float halfTime = time/2;
+        float rotateTimeLeft = time/2;
  
         // This helper object is destroyed when the pan ends.
-        GameObject obj = new GameObject();
+        GameObject halfwayAim = new GameObject();
  
-        obj.transform.position = this.originalPos;
+        halfwayAim.transform.position = this.originalPos;
         // Midpoint between target and start; its look-at rotation is the halfway aim.
-        obj.transform.position = Vector3.Lerp(moveTo, this.originalPos, 0.5f);
-        obj.transform.LookAt(lookAt);
+        halfwayAim.transform.position = Vector3.Lerp(moveTo, this.originalPos, 0.5f);
+        halfwayAim.transform.LookAt(lookAt);
  
         while(time > 0.0f)
         {    
             time -= Time.deltaTime;
             
-            // time/time2 falls from 1 to 0, moving the camera from the original spot to moveTo.
-            this.nearCamera.position = Vector3.Lerp(moveTo, this.originalPos, time/time2);
+            // time/totalTime falls from 1 to 0, moving the camera from the original spot to moveTo.
+            this.nearCamera.position = Vector3.Lerp(moveTo, this.originalPos, time/totalTime);
         
             // First half slerps from the start rotation toward the midpoint aim; second half looks
             // straight at the target.
-            if(((time)/time2) >= 0.5f)
+            if(((time)/totalTime) >= 0.5f)
             {
-                time2flag -= Time.deltaTime;
+                rotateTimeLeft -= Time.deltaTime;
             
-                this.nearCamera.rotation = Quaternion.Slerp(obj.transform.rotation, this.originalRot, time2flag/time5);
+                this.nearCamera.rotation = Quaternion.Slerp(halfwayAim.transform.rotation, this.originalRot, rotateTimeLeft/halfTime);
             }
             else
             {
@@ -317,7 +317,7 @@ public class PlayerController : MonoBehaviour
             
             yield return null;
         }
-        Destroy(obj);
+        Destroy(halfwayAim);
     }
     
     public IEnumerator ResetCamera()
@@ -329,19 +329,19 @@ public class PlayerController : MonoBehaviour
         Vector3 oldPos = this.nearCamera.position;
         Quaternion oldRot = this.nearCamera.rotation;
         
-        float time2 = time;
-        float time5 = time/2;
-        float time2flag = time/2;
+        float totalTime = time;
+        float halfTime = time/2;
+        float rotateTimeLeft = time/2;
         
         while(time > 0.0f)
         {    
             time -= Time.deltaTime;
             
-            this.nearCamera.position = Vector3.Lerp(this.originalPos, oldPos, time/time2);
+            this.nearCamera.position = Vector3.Lerp(this.originalPos, oldPos, time/totalTime);
             
             // Mirrors the pan: keeps looking at the target first, then slerps to the stored
             // rotation.
-            if(((time)/time2) > 0.5f)
+            if(((time)/totalTime) > 0.5f)
             {
                 this.nearCamera.LookAt(this.lookAt);
                 
@@ -350,9 +350,9 @@ public class PlayerController : MonoBehaviour
             }
             else
             {
-                time2flag -= Time.deltaTime; 
+                rotateTimeLeft -= Time.deltaTime; 
                 
-                this.nearCamera.rotation = Quaternion.Slerp(this.originalRot, oldRot, time2flag/time5);
+                this.nearCamera.rotation = Quaternion.Slerp(this.originalRot, oldRot, rotateTimeLeft/halfTime);
             }
             
             yield return null;

@@ -31,20 +31,20 @@ public class QuestColliderTrigger : MonoBehaviour
     
     public void displayObjectiveTest()
     {
-        var derp = GetComponent(typeof(Quest)) as Quest;
-        if(derp) {
-            Debug.Log(derp.getObjectiveText());
+        var quest = GetComponent(typeof(Quest)) as Quest;
+        if(quest) {
+            Debug.Log(quest.getObjectiveText());
         }
     }   
  
     public void OnTriggerStay(Collider col)
     {
         if (col.transform != player) return;
-        var derp  = GetComponent(typeof(Quest));
+        var quest  = GetComponent(typeof(Quest));
         // Fire1 confirms. SendMessage goes to every script on this GameObject; Quest starts an
         // inactive travel quest in CheckActivateForTravel.
         if(Input.GetButtonDown("Fire1")) {
-            derp.SendMessage("CheckActivateForTravel");
+            quest.SendMessage("CheckActivateForTravel");
             (player.GetComponent(typeof(PlayerController)) as PlayerController).AddControl();
             questCamera.active = false;
         }

@@ -45,14 +45,14 @@ public class SceneController : MonoBehaviour
             playerStatus = (PlayerStatus) component;
          }
       }
-      HUD hUD;
+      HUD hud;
       if (HUD.instance)
       {
-         hUD = HUD.instance;
+         hud = HUD.instance;
       }
       else
       {
-         hUD = (HUD) UnityEngine.Object.FindObjectOfType(typeof(HUD));
+         hud = (HUD) UnityEngine.Object.FindObjectOfType(typeof(HUD));
       }
       GameController.instance.loading = false;
       if (GameController.instance.loadGame)

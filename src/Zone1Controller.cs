@@ -231,13 +231,13 @@ public class Zone1Controller : MonoBehaviour
     public string WinTitle()
     {
         string result = "HONEY LOVER";
-        int num = GameController.instance.money;
+        int money = GameController.instance.money;
         // Thresholds are strict: 400 gives HONEY WARRIOR and 401 gives HONEY DEFENDER; 100 or less
         // keeps HONEY LOVER.
-        if (num > 400) result = "HONEY DEFENDER";
-        else if (num > 300) result = "HONEY WARRIOR";
-        else if (num > 200) result = "HONEY NUT HERO";
-        else if (num > 100) result = "HONEY SQUIRE";
+        if (money > 400) result = "HONEY DEFENDER";
+        else if (money > 300) result = "HONEY WARRIOR";
+        else if (money > 200) result = "HONEY NUT HERO";
+        else if (money > 100) result = "HONEY SQUIRE";
         return result;
     }
 
@@ -247,16 +247,16 @@ public class Zone1Controller : MonoBehaviour
         GUI.depth = -2000;
         // Width of the screen in virtual units at the fixed virtual height; for example, 1280x720
         // with a 640 height gives about 1137.8.
-        float num1 = this.nativeVerticalResolution / Screen.height * Screen.width;
+        float nativeHorizontalResolution = this.nativeVerticalResolution / Screen.height * Screen.width;
         // Scales all GUI rectangles so that nativeVerticalResolution units fill the screen height.
         GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(Screen.height / this.nativeVerticalResolution, Screen.height / this.nativeVerticalResolution, 1));
         if (this.playing)
         {
             // A 612x384 frame centred in virtual space.
-            GUI.DrawTexture(new Rect(num1 / 2 - 306, this.nativeVerticalResolution / 2 - 192, 612, 384), this.movieTexture);
+            GUI.DrawTexture(new Rect(nativeHorizontalResolution / 2 - 306, this.nativeVerticalResolution / 2 - 192, 612, 384), this.movieTexture);
             // The button's position depends on dialogueImage, so it must be assigned even though
             // no image is drawn.
-            if (GUI.Button(new Rect(num1 / 2 - this.dialogueImage.width / 4 - 5, this.nativeVerticalResolution - this.dialogueOffset.y - 170, 278, 45), "Skip Video"))
+            if (GUI.Button(new Rect(nativeHorizontalResolution / 2 - this.dialogueImage.width / 4 - 5, this.nativeVerticalResolution - this.dialogueOffset.y - 170, 278, 45), "Skip Video"))
             {
                 GameController.instance.SendWebTrend("OutroSkipped");
                 this.playing = false;

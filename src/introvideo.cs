@@ -50,14 +50,14 @@ public class introvideo : MonoBehaviour
 
     public void OnGUI()
     {
-        float num1 = this.nativeVerticalResolution / Screen.height * Screen.width;
+        float nativeHorizontalResolution = this.nativeVerticalResolution / Screen.height * Screen.width;
         if (this.playing)
         {
             // The movie fills the real screen, while the button below uses virtual coordinates
             // scaled so that 640 units fill the screen height.
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), this.movieTexture);
             GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(Screen.height / 640f, Screen.height / 640f, 1f));
-            if (GUI.Button(new Rect(num1 / 2 - 139, this.nativeVerticalResolution / 2 - 70, 278, 30), "Skip")) UnityEngine.Object.Destroy(this.gameObject);
+            if (GUI.Button(new Rect(nativeHorizontalResolution / 2 - 139, this.nativeVerticalResolution / 2 - 70, 278, 30), "Skip")) UnityEngine.Object.Destroy(this.gameObject);
         }
     }
 
