@@ -48,7 +48,7 @@ public class StreamScene : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		GUILayout.Space(guiOffset);
-		GUILayout.BeginHorizontal(new GUILayoutOption[] {});
+		GUILayout.BeginHorizontal();
 		if (download != null)
 		{
 			if (download.error == null)
@@ -56,12 +56,12 @@ public class StreamScene : MonoBehaviour
 				// The fraction 0..1 is shown as a percentage, so 0.5 gives 50.
 				int progress = (int)(download.progress * 100);
 				Debug.Log("Progress: " + progress);
-				GUILayout.Label(progress + "%", new GUILayoutOption[] {});
+				GUILayout.Label(progress + "%");
 				GUI.HorizontalSlider(new Rect(25, 25, 100, 30), progress, 0f, 100f);
 			}
 			else
 			{
-				GUILayout.Label(download.error, new GUILayoutOption[] {});
+				GUILayout.Label(download.error);
 			}
 		}
 		GUILayout.EndHorizontal();

@@ -170,7 +170,7 @@ public class WaypointNPC : MonoBehaviour
 	{
 		var relative = transform.InverseTransformPoint(targetPos);
 		// Signed angle in degrees: 0 is straight ahead and positive is to the right.
-		var  angle  = Mathf.Atan2(relative.x, relative.z) * 57.29578f;
+		var  angle  = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
 		var  maxRotation  = rotateSpeed * UnityEngine.Time.deltaTime;
 		// The turn is capped per frame, e.g. 120 degrees per second at 60 fps gives 2 degrees. The
 		// uncapped angle is returned.
