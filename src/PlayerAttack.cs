@@ -54,7 +54,7 @@ public class PlayerAttack : MonoBehaviour
         animation["shootA"].speed = this.wandSpeed;
         animation["shootB"].speed = this.wandSpeed;
         
-        // Reads nearCamera by name at run time; the result is only used as a presence check.
+        // Reads the PlayerController's nearCamera; the result is only used as a presence check.
         this.nearCamera = ((PlayerController)this.transform.GetComponent(typeof(PlayerController))).nearCamera;
                         
         if(this.nearCamera)
